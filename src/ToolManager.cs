@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public class ToolManager : BaseManage<ToolManager>
+{
+
+    /// <summary>
+    /// 加载预设
+    /// </summary>
+    /// <param name="Path"></param>
+    /// <param name="parent"></param>
+    /// <returns></returns>
+    public GameObject LoadObj(string Path, Transform parent)
+    {
+        GameObject ie = GameObject.Instantiate(Resources.Load(Path) as GameObject);
+        if (ie.GetComponent<RectTransform>() == null)
+        {
+            ie.transform.parent = parent;
+        }
+        else
+        {
+            ie.transform.SetParent(parent);
+            ie.transform.position = Vector3.zero;
+        }
+        ie.transform.localScale = Vector3.one;
+        ie.transform.localPosition = Vector3.zero;
+        return ie;
+    }
+
+    /// <summary>
+    /// 获取时间戳
+    /// </summary>
+    /// <returns>时间戳</returns>
+    public static Int64 GetTimeStamp(bool bflag = true)
+    {
+        TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+        Int64 retval = 0;
+        if (bflag)
+            retval = Convert.ToInt64(ts.TotalSeconds);
+        else
+            retval = Convert.ToInt64(ts.TotalMilliseconds);
+        return retval;
+    }
+
+    public void DebugLog(object text)
+    {
+        #if UNITY_EDITOR
+        Debug.Log(text);
+        #endif
+    }
+    public void DebugWarningLog(object text)
+    {
+        #if UNITY_EDITOR
+        Debug.LogWarning(text);
+        #endif
+    }
+    public void DebugErrorLog(object text)
+    {
+        #if UNITY_EDITOR
+        Debug.LogError(text);
+        #endif
+    }
+
+}
