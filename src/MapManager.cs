@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
@@ -238,7 +239,7 @@ public class MapManager : MonoBehaviour
     readonly string[] ResNameListChinese = { "左90","右90","左180", "右180" ,"左270", "右270",
         "左360", "右360" , "方块","终点","凹","跳台","半跳","凸","凹凸" };
 
-    string[] absNameList = { "EditModel/Obs#JianSu", "EditModel/Obs#Body", "EditModel/Obs#Jinbi", "EditModel/Obs#TiaoTai", "EditModel/Obs#Body" };
+    string[] absNameList = { "EditModel/Obs#JianSu", "EditModel/Obs#JiaSu", "EditModel/Obs#Jinbi", "EditModel/Obs#TiaoTai", "EditModel/Obs#Body" };
 
     List<BuildItem> CurBuildList = new List<BuildItem>();
 
@@ -247,4 +248,92 @@ public class MapManager : MonoBehaviour
     List<GameObject> decorateList = new List<GameObject>();
 
     int lastindex = -1;
+
+    /// <summary>
+    /// 加载关卡: clears the last race's map, builds the level's pieces, obstacles and decorations
+    /// from its bank, then the opponents and the player's car, and opens the guide or the race.
+    /// </summary>
+    public IEnumerator AsyncLoadCase(int caseindex)
+    {
+        for (int i = 0; i < CurBuildList.Count; i++)
+        {
+            Destroy(CurBuildList[i].CurTs.gameObject);
+        }
+        for (int i = 0; i < absList.Count; i++)
+        {
+            Destroy(absList[i]);
+        }
+        for (int i = 0; i < decorateList.Count; i++)
+        {
+            Destroy(decorateList[i]);
+        }
+        CurBuildList.Clear();
+        absList.Clear();
+        decorateList.Clear();
+        BeginPos = null;
+        MainMapNub = 0;
+        PeopleController.Self.CollisionListDic.Clear();
+        lastindex = caseindex;
+
+        MapItemConfig config = ConfigManager.InitMainMapConfig(caseindex)[caseindex];
+        for (int i = 0; i < config.list.Count; i++)
+        {
+            GameObject go = Instantiate((GameObject)Resources.Load(ResNameList[config.list[i].ResIndex]));
+            go.transform.SetParent(transform);
+            // Named by its place in the list; its progress value is what it adds to MainMapNub.
+            go.name = i.ToString();
+            int lastnub = MainMapNub;
+            CurBuildList.Add(new BuildItem(go.transform, config.list[i].ResIndex, true, config.list[i]));
+            PeopleController.Self.CollisionListDic[go.name] = MainMapNub - lastnub;
+            yield return null;
+        }
+        // The finish gives 10 per racer and drops by 10 for each finisher, so every finisher gains.
+        for (int i = 0; i < ConfigManager.ClientCorresResList.list.Length; i++)
+        {
+            if (ConfigManager.ClientCorresResList.list[i].id == caseindex)
+            {
+                PeopleController.Self.CollisionListDic["End"] = (ConfigManager.ClientCorresResList.list[i].aicount + 1) * 10;
+            }
+        }
+
+        // Obstacles are saved with the editor's 1-based numbers.
+        if (config.abslist != null)
+        {
+            for (int i = 0; i < config.abslist.Count; i++)
+            {
+                absList.Add(PlaceItem(absNameList[config.abslist[i].ResIndex - 1], config.abslist[i]));
+            }
+        }
+        if (config.decoratelist != null)
+        {
+            for (int i = 0; i < config.decoratelist.Count; i++)
+            {
+                decorateList.Add(PlaceItem("DecorateRes/Body" + config.decoratelist[i].ResIndex, config.decoratelist[i]));
+            }
+        }
+        yield return null;
+
+        GameManager.Self.Bg.SetActive(true);
+        AiManager.Self.LoadAiCase();
+        PeopleController.Self.InitProperty();
+        UiLoading.Self.Hide();
+        // The guide shows until its button has been pressed once.
+        if (!PlayerPrefs.HasKey("Guide"))
+        {
+            UiGuide.Self.SetShow();
+        }
+        else
+        {
+            UiGame.Self.SetShow();
+        }
+    }
+
+    GameObject PlaceItem(string path, BuildConfigItem config)
+    {
+        GameObject go = Instantiate((GameObject)Resources.Load(path));
+        go.transform.SetParent(transform);
+        go.transform.position = new Vector3(config.PosX, config.PosY, config.PosZ);
+        go.transform.eulerAngles = new Vector3(config.AngleX, config.AngleY, config.AngleZ);
+        return go;
+    }
 }

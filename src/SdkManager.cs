@@ -18,6 +18,10 @@ public class SdkManager : MonoBehaviour
     public bool isneedplaymv;
     private AndroidJavaClass _AJC;
     public string CurChannel = "4399";
+    /// <summary>
+    /// Server of the video switch request; the scene may point it elsewhere.
+    /// </summary>
+    public string SwitchServer = "http://ad.example:9565";
 
     [HideInInspector]
     private static SdkManager self = null;
@@ -65,7 +69,7 @@ public class SdkManager : MonoBehaviour
         CurChannel = channel;
         // The switch request finishes later, so SwitchSign keeps its old value until the reply
         // arrives.
-        StartCoroutine(WaitRequestWWW("http://ad.example:9565/game/api/showatvt?id=YOUR_GAME_ID&sp=" + spValue + "&ver=" + version));
+        StartCoroutine(WaitRequestWWW(SwitchServer + "/game/api/showatvt?id=YOUR_GAME_ID&sp=" + spValue + "&ver=" + version));
         Umeng.Analytics.StartWithAppKeyAndChannelId(appKey, channel);
     }
 

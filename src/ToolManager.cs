@@ -29,6 +29,14 @@ public class ToolManager : BaseManage<ToolManager>
     }
 
     /// <summary>
+    /// 读取Resources下的配置表
+    /// </summary>
+    public string GetResourcesText(string path)
+    {
+        return Resources.Load<TextAsset>(path).text;
+    }
+
+    /// <summary>
     /// 获取时间戳
     /// </summary>
     /// <returns>时间戳</returns>

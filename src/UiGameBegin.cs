@@ -85,6 +85,7 @@ public class UiGameBegin:ItemBase
 
         Bt_FlyBox= transform.Find("FlyBox").GetComponent<Button>();
         Bt_FlyBox.onClick.AddListener(ClickFlyBox);
+        transform.Find("Bt_TurnTable").GetComponent<Button>().onClick.AddListener(ClickTurnTable);
       
         EventTrigger.Entry BtRightCarEntry = new EventTrigger.Entry();  //声明一个Entry对象
         BtRightCarEntry.eventID = EventTriggerType.PointerDown;  //指定事件类型
@@ -180,10 +181,9 @@ public class UiGameBegin:ItemBase
         if (ConfigManager.CurPlayerConfig.GeneralBoxNub > 0)
         {
 
-            // The open-box screen is shown before the count changes. AddGeneralBox(1) is then
-            // called once per opening.
+            // The open-box screen is shown before the count changes; each opening spends one box.
             UiOpenBox.Self.SetShow(1);
-            ConfigManager.AddGeneralBox(1);
+            ConfigManager.AddGeneralBox(1, false);
         }          
         else
             UiTip.Self.SetShow("请去收集宝箱喔");
@@ -194,7 +194,7 @@ public class UiGameBegin:ItemBase
         if (ConfigManager.CurPlayerConfig.GoodBoxNub > 0)
         {
             UiOpenBox.Self.SetShow(2);
-            ConfigManager.AddGoodBox(1);
+            ConfigManager.AddGoodBox(1, false);
         }           
         else
             UiTip.Self.SetShow("请去收集宝箱喔");

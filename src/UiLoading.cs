@@ -36,7 +36,7 @@ public class UiLoading : ItemBase
             img[i] =Resources.Load<Sprite>("Fireworks/load"+i);
         }
     }
-    public void SetShow(System.Action action)
+    public void SetShow(System.Action action = null)
     {
         Show();
         // Any earlier callback is dropped without running. Only the latest one fires on Hide.

@@ -22,7 +22,7 @@ public class VoBase
     {
         // An empty string is skipped and leaves the object's fields untouched. A null string is
         // not equal to Empty, so it still goes to the parser.
-        if (json != string.Empty) Unserialized(MyJson.Parse(json));
+        if (json != string.Empty) Unserialized(MyJson.MyJson.Parse(json));
     }
 
     protected JsonNode_ValueNumber jsonNull()

@@ -1,0 +1,6 @@
+/// <summary>
+/// 事件键
+/// </summary>
+public enum EventKey
+{
+}
