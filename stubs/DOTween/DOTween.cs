@@ -424,22 +424,12 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        // Does nothing on a null or finished tween; complete sets the end and calls onComplete.
+        // Stops the tween without completing it; nothing on a null tween.
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || !t.active)
+            if (t != null)
             {
-                return;
-            }
-            t.active = false;
-            if (complete && t.Alive)
-            {
-                if (t.loops > 0)
-                {
-                    t.Goto(t.Full);
-                }
-                Tween.Call(t.onUpdate);
-                Tween.Call(t.onComplete);
+                t.active = false;
             }
         }
     }
