@@ -79,6 +79,12 @@ public class SdkManager : MonoBehaviour
         yield return www;
         if (www.error == null)
         {
+            // The platform sends InitUM at start, in the Loading scene, before the Game scene's
+            // GameManager exists; the reply waits for it.
+            while (GameManager.Self == null)
+            {
+                yield return null;
+            }
             // Only the first '#'-separated field is read. "1" turns the switch on, and any other
             // text, including an empty body, turns it off.
             string[] parts = www.text.Split('#');

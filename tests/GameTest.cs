@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -45,6 +46,19 @@ public abstract class GameTest : IDisposable
         Host.Quit();
         Host.Reset(Dir);
         Launch();
+    }
+
+    // The platform's start message with videos on; its switch request goes to this machine,
+    // where nothing answers here, and the game logs that failure.
+    protected void VideosOn()
+    {
+        Host.Send("SdkManager", "InitUM", "key@4399@1@sp@ver");
+        for (int i = 0; i < 10 && Errors.Count == 0; i++)
+        {
+            Thread.Sleep(200);
+            Host.Frame();
+        }
+        Errors.Clear();
     }
 
     protected static UsePlayConfig Save
