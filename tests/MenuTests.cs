@@ -117,10 +117,6 @@ public class MenuTests : GameTest
         Host.Click("FlyBox");
         Assert.True(Shown("UiFlyBox(Clone)/Root"));
         Host.Click("Bt_Double");
-        Host.Send("SdkManager", "OnRewardADFailed", null);
-        Assert.Equal("广告播放失败", TextOf("UiTip(Clone)/Root/Text"));
-        Assert.Equal(0, Save.GoodBoxNub);
-        Host.Click("Bt_Double");
         Host.Send("SdkManager", "OnRewardADSuccess", null);
         Assert.Equal(1, Save.GoodBoxNub);
         Assert.Equal("1", TextOf("Bt_Box2/Tip1"));

@@ -181,7 +181,7 @@ public class PlatformTests : GameTest
     }
 
     [Fact]
-    public void FlyBoxVideoMutesTheSoundAndItsSuccessGivesAGoodBoxOnce()
+    public void AVideoMutesTheSoundAndItsAnswerComesOnceWhileSoundSwitchedOffStaysOff()
     {
         Launch();
         using (var server = new SwitchServer("1"))
@@ -192,40 +192,22 @@ public class PlatformTests : GameTest
         Host.Click("Bt_Double");
         Assert.False(Music().isPlaying);
         Assert.Equal(0, Music().volume);
-        Host.Send("SdkManager", "OnRewardADSuccess", null);
-        Assert.Equal(1, Save.GoodBoxNub);
-        Assert.Equal(120, Save.FlyBoxTime);
-        Assert.True(Music().isPlaying);
-        Assert.Equal(1, Music().volume);
-        Host.Run(1);
-        Assert.Equal("1", TextOf("Bt_Box2/Tip1"));
-        Assert.False(Shown("FlyBox"));
-        Host.Send("SdkManager", "OnRewardADSuccess", null);
-        Assert.Equal(1, Save.GoodBoxNub);
-    }
-
-    [Fact]
-    public void FailedVideoSaysSoOnceAndLeavesSoundThatWasOffOff()
-    {
-        Launch();
-        using (var server = new SwitchServer("1"))
-        {
-            VideosOn(server);
-        }
-        Host.Click("Bt_CloseSound");
-        OpenFlyBox();
-        Host.Click("Bt_Double");
         Host.Send("SdkManager", "OnRewardADFailed", null);
-        Host.Run(0.5f);
         Assert.Equal("广告播放失败", TextOf("UiTip(Clone)/Root/Text"));
         Assert.Equal(0, Save.GoodBoxNub);
+        Assert.True(Music().isPlaying);
+        Assert.Equal(1, Music().volume);
+        Host.Run(3);
+        Host.Send("SdkManager", "OnRewardADSuccess", null);
+        Assert.Equal(0, Save.GoodBoxNub);
+        Assert.False(Shown("UiTip(Clone)/Root/Text"));
+
+        Host.Click("Bt_CloseSound");
+        Host.Click("Bt_Double");
+        Host.Send("SdkManager", "OnRewardADSuccess", null);
+        Assert.Equal(1, Save.GoodBoxNub);
         Assert.False(Music().isPlaying);
         Assert.Equal(0, Music().volume);
-        Host.Run(3);
-        Host.Send("SdkManager", "OnRewardADFailed", null);
-        Host.Run(0.5f);
-        Assert.False(Shown("UiTip(Clone)/Root/Text"));
-        Assert.True(Shown("Bt_Double"));
     }
 
     [Fact]

@@ -228,7 +228,7 @@ namespace UnityEngine
     }
 
     // A real HTTP GET; text or error once done.
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task<HttpResponseMessage> request;
@@ -269,14 +269,10 @@ namespace UnityEngine
 
         public string text { get { return isDone ? body ?? string.Empty : string.Empty; } }
         public string error { get { return isDone ? failure : null; } }
-
-        public void Dispose()
-        {
-        }
     }
 
     // No Android here: every call is logged; results come back as messages the host delivers.
-    public class AndroidJavaClass : IDisposable
+    public class AndroidJavaClass
     {
         readonly string className;
 
@@ -288,10 +284,6 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             Debug.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
-        }
-
-        public void Dispose()
-        {
         }
     }
 
