@@ -207,4 +207,40 @@ public class RaceTests : GameTest
         Assert.Equal(4, Save.CaseIndex);
         Assert.True(Shown("UiGameBegin(Clone)"));
     }
+
+    // How far the car goes in the next tenth of a second.
+    static float Step()
+    {
+        float z = PeopleController.Self.transform.position.z;
+        Host.Run(0.1f);
+        return PeopleController.Self.transform.position.z - z;
+    }
+
+    [Fact]
+    public void ASpeedPadBoostsTheCarForAMoment()
+    {
+        Launch();
+        Race(2);
+        float plain = Step();
+        Host.Trigger("PeopleController", "MapManager/Obs#JiaSu(Clone)/JiaSu");
+        Assert.True(Step() > plain * 1.2f);
+        Host.Run(1);
+        Assert.Equal(plain, Step(), 3);
+    }
+
+    [Fact]
+    public void ABoxIsUsedUpForAnEffectThatWearsOff()
+    {
+        Launch();
+        Race(11);
+        Transform car = PeopleController.Self.transform;
+        float plain = Step();
+        Host.Trigger("PeopleController", "MapManager/Obs#Body(Clone)/Box");
+        Assert.False(Shown("MapManager/Obs#Body(Clone)/Box"));
+        Host.Run(1);
+        Assert.True(car.localScale.x != 1 || Step() > plain * 1.2f);
+        Host.Run(6);
+        Assert.Equal(1, car.localScale.x, 3);
+        Assert.Equal(plain, Step(), 3);
+    }
 }
