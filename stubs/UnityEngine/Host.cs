@@ -172,9 +172,10 @@ namespace UnityEngine
                     }
                 }
             }
+            IEnumerable<MonoBehaviour> behaviours = Behaviours();
             foreach (string step in new[] { "FixedUpdate", "Update" })
             {
-                foreach (MonoBehaviour mb in Behaviours())
+                foreach (MonoBehaviour mb in behaviours)
                 {
                     if (Live(mb) && mb.started)
                     {
