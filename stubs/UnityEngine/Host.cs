@@ -37,7 +37,6 @@ namespace UnityEngine
         static AsyncOperation sceneLoad;
         static MonoBehaviour current;
 
-        internal static void Register(GameObject go) { roots.Add(go); }
         internal static void AddRoot(GameObject go) { if (!go.asset) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
 
@@ -312,7 +311,7 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.owner == (object)owner);
         }
 
-        internal static void StopCoroutinesUnder(GameObject go)
+        internal static void StopInactiveCoroutines()
         {
             coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
         }

@@ -109,10 +109,7 @@ namespace UnityEngine
             trans = new Transform();
             trans.go = this;
             components.Add(trans);
-            if (!asset)
-            {
-                Host.Register(this);
-            }
+            Host.AddRoot(this);
         }
 
         public Transform transform
@@ -158,7 +155,7 @@ namespace UnityEngine
             }
             else
             {
-                Host.StopCoroutinesUnder(this);
+                Host.StopInactiveCoroutines();
             }
         }
 
