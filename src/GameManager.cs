@@ -130,6 +130,11 @@ public class GameManager : MonoBehaviour
         // Shown only after CurPlayerConfig is assigned above.
         UiGameBegin.Self.SetShow();
 
+        // The build screen answers the countdown AutoIE raises; its constructor subscribes.
+        if (ConfigManager.CurPlayerConfig.addcartime > 0)
+        {
+            UiCompound.Self.UpdateTime();
+        }
         AutoIE.Self.StartIe();
         UiLoading.Self.Hide();
     }

@@ -98,6 +98,7 @@ public class PeopleController : MonoBehaviour
         RotationAngle = car.pianyi;
         TargetCumulativeOffsetAngle = car.pianyisx;
         RotatingAnimationTime = car.huizheng / 100f;
+        isplaying = false;
 
         StopGame();
         gameObject.SetActive(false);

@@ -142,9 +142,9 @@ public class UiEnding : ItemBase
                 ConfigManager.UpdateCoin(AllCount * 2, true);
                 UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, AllCount * 2);
                 SdkManager.Self.DotCallAndroid(4, 1, 1, 9);
+                GameManager.Self.SetNext(true);
                 UiGameBegin.Self.SetShow();
                 UiGame.Self.Hide();
-                GameManager.Self.SetNext(true);
                 Hide();
             }
             else
@@ -165,9 +165,9 @@ public class UiEnding : ItemBase
             SdkManager.Self.PlayInteractionAd();
         }
 
+        GameManager.Self.SetNext(true);
         UiGameBegin.Self.SetShow();
         UiGame.Self.Hide();
-        GameManager.Self.SetNext(true);
 
         if (boxindex == 1)
         {

@@ -118,6 +118,23 @@ public class CarTests : GameTest
     }
 
     [Fact]
+    public void ACountdownRestoredAtLaunchStillGivesTheCarAndTheFlyBoxCooldownRunsOut()
+    {
+        Launch();
+        Save.CaseIndex = 4;
+        Save.addcartime = 5;
+        Save.FlyBoxTime = 3;
+        Host.Quit();
+        Host.Reset(Dir);
+        Host.LoadScene("Game");
+        VideosOn();
+        Host.Run(6);
+        Assert.Equal(3, Save.MaxCarIndex);
+        Assert.Equal("赛车2   127", TextOf("UiGetCar(Clone)/Root/Lb_Name"));
+        Assert.True(Shown("FlyBox"));
+    }
+
+    [Fact]
     public void AllCarsBuiltShowsATipInsteadOfTheBuildPanel()
     {
         Launch();

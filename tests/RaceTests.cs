@@ -172,6 +172,7 @@ public class RaceTests : GameTest
         Assert.Equal(50, Save.Coin);
         Assert.Equal(1, Save.GeneralBoxNub + Save.GoodBoxNub);
         Assert.Equal(2, Save.CaseIndex);
+        Assert.Equal("当前关卡:2", TextOf("Bg_Case/Lb_Case"));
         Assert.True(Shown("UiGameBegin(Clone)"));
     }
 
@@ -190,6 +191,7 @@ public class RaceTests : GameTest
         Assert.Equal(100, Save.Coin);
         Assert.Equal(2, Save.GeneralBoxNub + Save.GoodBoxNub);
         Assert.Equal(2, Save.CaseIndex);
+        Assert.Equal("当前关卡:2", TextOf("Bg_Case/Lb_Case"));
     }
 
     [Fact]
@@ -242,5 +244,26 @@ public class RaceTests : GameTest
         Host.Run(6);
         Assert.Equal(1, car.localScale.x, 3);
         Assert.Equal(plain, Step(), 3);
+    }
+
+    [Fact]
+    public void ABoxStillTakesEffectInTheRaceAfterOneWhoseEndCutAnEffectShort()
+    {
+        Launch();
+        Race(11);
+        // This draw makes the car smaller for 5 s, longer than the 4 s to the end screen.
+        UnityEngine.Random.InitState(2);
+        Host.Trigger("PeopleController", "MapManager/Obs#Body(Clone)/Box");
+        Host.Trigger("PeopleController", "MapManager/4/End");
+        Host.Run(4.1f);
+        Host.Click("UiEnding(Clone)/Root/Bt_Get");
+        Save.CaseIndex = 11;
+        Host.Click("Bt_Begin");
+        Host.Run(6.1f);
+        Transform car = PeopleController.Self.transform;
+        float plain = Step();
+        Host.Trigger("PeopleController", "MapManager/Obs#Body(Clone)/Box");
+        Host.Run(1);
+        Assert.True(car.localScale.x != 1 || Step() > plain * 1.2f);
     }
 }
