@@ -56,6 +56,7 @@ public class AiController : MonoBehaviour
   
     public int CurNub;
     public int CoinNub;
+    public int Rank; //车辆配置序号
 
     bool HitEnding;
     GameObject LastObj;
@@ -103,6 +104,8 @@ public class AiController : MonoBehaviour
         CumulativeOffsetAngle = 0f;
         transform.eulerAngles = Vector3.zero;
         isplaying = false;
+        HitEnding = false;
+        Rank = CarIndex;
         transform.localScale = Vector3.one;
         if(posindex == 0)
         {
@@ -691,7 +694,7 @@ public class AiController : MonoBehaviour
                         RestModelEular = false;
                         resttween3 = CarModel.transform.DORotate(new Vector3(0, temp, 0), RotatingAnimationTime - 0.15f, RotateMode.Fast).OnComplete(delegate
                         {
-                            CarModel.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f, RotateMode.Fast);
+                            resttween3 = CarModel.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f, RotateMode.Fast);
                         });
                         AfterSpeed = DefaultSpeed;
                     }

@@ -98,8 +98,8 @@ public class AiManager :MonoBehaviour{
     {
         for (int i = 0; i < AiCarList.Count; i++)
         {
-            // Every car goes to slot 1 with car config 1 and gets a new random speed.
-            AiCarList[i].InitProperty(1, ConfigManager.CurPlayerConfig.CaseIndex, posindex);
+            // Each car goes back to its own slot and car config and gets a new random speed.
+            AiCarList[i].InitProperty(AiCarList[i].Rank, ConfigManager.CurPlayerConfig.CaseIndex, i);
             AiCarList[i].StopGame();
         }
     }

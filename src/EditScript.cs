@@ -435,10 +435,10 @@ public class EditScript : MonoBehaviour
             curitem.bgtype = list.list[i].bgtype;
             config.list.Add(curitem);
         }
-        // The scene is cleared before the level number is parsed. If InputPath is not a valid
-        // integer, int.Parse throws with the map already empty.
-        DeleteClick();
+        // The level number is parsed before the scene is cleared, so an InputPath that is not a
+        // valid integer throws with the map still standing.
         int index = int.Parse(InputPath.text);
+        DeleteClick();
         MapItemConfig MainItem = new MapItemConfig();
         // The first config whose index matches wins. If none matches, MainItem's lists stay null,
         // every load block below is skipped, and the scene is left empty.
@@ -502,7 +502,7 @@ public class EditScript : MonoBehaviour
                 Object prefabs = Resources.Load("DecorateRes/Body" + MainItem.decoratelist[i].ResIndex);
                 GameObject end = GameObject.Instantiate(prefabs as GameObject);
                 DecorateList.Add(end.transform);
-                end.transform.SetParent(transform);
+                end.transform.SetParent(MapRoot);
                 end.transform.localScale = Vector3.one;
                 end.name = MainItem.decoratelist[i].ResIndex.ToString();
                 end.transform.position = new Vector3(MainItem.decoratelist[i].PosX, MainItem.decoratelist[i].PosY, MainItem.decoratelist[i].PosZ);

@@ -108,7 +108,7 @@ public class SdkManager : MonoBehaviour
     public void InitAD(string Path)
     {
         // Until this runs, _AJC is null and all Android calls are skipped, even when isneedplaymv
-        // is true.
+        // is true; a video then fails at once.
         _AJC = new AndroidJavaClass(Path);
     }
 
@@ -143,6 +143,11 @@ public class SdkManager : MonoBehaviour
         // with it.
         AdPlayResult += playResult;
         CallAndroidInterface("PlayVideoAd");
+        // No Android call was made, so no answer will come: the video fails at once.
+        if (!isneedplaymv || _AJC == null)
+        {
+            OnRewardADFailed();
+        }
     }
 
     public void DotCallAndroid(int type, int id, int nub, int intindex)

@@ -180,7 +180,7 @@ public class SoundHelper : MonoBehaviour
         {
             if (backSource != null)
             {
-                if (backSource.clip.name.Equals(name))
+                if (backSource.clip != null && backSource.clip.name.Equals(name))
                 {
                     if (backSource.enabled)
                     {
@@ -223,7 +223,7 @@ public class SoundHelper : MonoBehaviour
         if (type == 1)
         {
             // If the same clip is already assigned, it is not restarted.
-            if (backSource != null && backSource.clip.name == name)
+            if (backSource != null && backSource.clip != null && backSource.clip.name == name)
             {
                 return;
             }
@@ -238,6 +238,7 @@ public class SoundHelper : MonoBehaviour
             backSource.clip = backAudio;
             backSource.Play();
             backSource.loop = true;
+            backSource.volume = soundValBack * soundval;
         }
         else
         {
@@ -247,6 +248,7 @@ public class SoundHelper : MonoBehaviour
             if (type == 3)
             {
                 am = otherAudio;
+                soundV = soundValOther;
             }
             backAudio = LoadSound(name);
             // A missing resource gives null, and then nothing plays and no error is raised.
@@ -275,7 +277,7 @@ public class SoundHelper : MonoBehaviour
                     item.clip = backAudio;
                     item.Play();
                     item.loop = false;
-                    item.volume = soundV;
+                    item.volume = soundV * soundval;
                     // Frees the source 0.1 s after the clip ends; a 2.0 s clip is reusable after
                     // 2.1 s.
                     StartCoroutine(enabledSource(item, backAudio.length + 0.1f));
@@ -328,8 +330,7 @@ public class SoundHelper : MonoBehaviour
             {
                 if(!backSource.isPlaying)
                     backSource.Play();
-                // Volume goes back to 1 here, not to the value set through SoundValBack.
-                backSource.volume = 1;
+                backSource.volume = soundValBack;
             }
         }
         else
@@ -351,15 +352,15 @@ public class SoundHelper : MonoBehaviour
         if (Check)
         {
             // Only sources that already exist are changed; new ones take their volume from
-            // soundValPalyer.
+            // soundValPalyer or soundValOther.
             for (int i = 0; i < playerAudio.Count; i++)
             {
-                playerAudio[i].volume = 1;
+                playerAudio[i].volume = soundValPalyer;
 
             }
             for (int i = 0; i < otherAudio.Count; i++)
             {
-                otherAudio[i].volume = 1;
+                otherAudio[i].volume = soundValOther;
             }
             PlayerSoundEnable = true;
             OtherSoundEnable = true;

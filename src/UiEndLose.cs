@@ -13,6 +13,8 @@ public class UiEndLose : ItemBase
     private Button Bt_Double;
     private int GetBigInt;
     private Transform AniRoot;
+    // Set by the first claim; the panel stays active through the 0.5 s shrink.
+    private bool isclaimed;
     public static string UiName = "UI/UiEndLose";
     public UiEndLose(Transform ts)
     {
@@ -44,6 +46,11 @@ public class UiEndLose : ItemBase
     /// </summary>
     private void ClickDouble()
     {
+        if (isclaimed)
+        {
+            return;
+        }
+        isclaimed = true;
         UiGameBegin.Self.SetShow();
         UiGame.Self.Hide();
         GameManager.Self.SetNext(false);
@@ -55,6 +62,11 @@ public class UiEndLose : ItemBase
 
     private void ClickGet()
     {
+        if (isclaimed)
+        {
+            return;
+        }
+        isclaimed = true;
         UiGameBegin.Self.SetShow();
         UiGame.Self.Hide();
         GameManager.Self.SetNext(false);
@@ -78,6 +90,7 @@ public class UiEndLose : ItemBase
         // E.g. 15 coins collected at CaseIndex 3 give 45.
         GetBigInt = PeopleController.Self.CoinNub * ConfigManager.CurPlayerConfig.CaseIndex;
         LbCoin.text = GetBigInt.ToString();
+        isclaimed = false;
         AiManager.Self.StopAiRun();
         PeopleController.Self.StopGame();
         Show();

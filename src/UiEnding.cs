@@ -25,6 +25,8 @@ public class UiEnding : ItemBase
     public List<string> CurName = new List<string>();
 
     public List<int> BoxBodyList = new List<int>();
+    // Set by the first claim; the panel stays active through the 0.5 s shrink.
+    private bool isclaimed;
 
     public UiEnding(Transform ts)
     {
@@ -126,6 +128,11 @@ public class UiEnding : ItemBase
         {
             if (state)
             {
+                if (isclaimed)
+                {
+                    return;
+                }
+                isclaimed = true;
                 // The rewarded path grants two boxes and double coins, using the same box kind
                 // that SetShow rolled.
                 if (boxindex == 1)
@@ -157,6 +164,11 @@ public class UiEnding : ItemBase
 
     private void ClickGet()
     {
+        if (isclaimed)
+        {
+            return;
+        }
+        isclaimed = true;
         // Range(0, 8) excludes 8, so the interstitial plays on 7 of 8 claims.
         var rad = UnityEngine.Random.Range(0, 8);
         if (rad != 2)
@@ -197,6 +209,7 @@ public class UiEnding : ItemBase
             return;
         Show();
 
+        isclaimed = false;
         CurOpenBodyNub = 0;
         maxcoinnub = 0;
         List<PeoItem> rankList = new List<PeoItem>();

@@ -41,6 +41,11 @@ public class UiTurnTable : ItemBase
             textlist[i] = AniRoot.Find("TableRoot/Item" + i + "/Text").GetComponent<Text>();
         }
             nubpar=new int[8] { 1800, 180 , 3600, 300, 7200, 480, 600, 900 };
+        // Each slot shows the coins it pays.
+        for (int i = 0; i < textlist.Length; i++)
+        {
+            textlist[i].text = nubpar[i].ToString();
+        }
     }
     public static UiTurnTable Self
     {
@@ -184,6 +189,7 @@ public class UiTurnTable : ItemBase
             // 0.3 s, and slot 0 takes no time at all.
             Center.DORotate(new Vector3(0f, 0, -45 * endindex), 0.05f * endindex, RotateMode.FastBeyond360).SetEase(Ease.Linear);
             yield return new WaitForSeconds(0.05f * endindex);
+            ConfigManager.UpdateCoin(nubpar[endindex], true);
             // Moves to the next weight pool, cycling 0..4.
             curindex += 1;
             if (curindex > 4){

@@ -39,7 +39,10 @@ public class UiBoxAni : ItemBase
     /// <param name="endpos">结束坐标</param>
     public void SetShow(int type, Vector3 beginpos, Vector3 endpos)
     {
-        // Both boxes are hidden first so only one animates at a time.
+        // Both boxes are hidden first so only one animates at a time; an unfinished run is
+        // stopped so its completion cannot hide the new one.
+        BoxImg[0].DOKill();
+        BoxImg[1].DOKill();
         BoxImg[0].gameObject.SetActive(false);
         BoxImg[1].gameObject.SetActive(false);
         // Type 1 uses Box0, and any other value uses Box1.

@@ -48,10 +48,10 @@ public class EditorTests : GameTest
         Host.Click("Grid/BtDuQu");
         Host.Run(0.1f);
         // Level 1 of MapConfig/mapres: five pieces, a coin, decoration 7.
-        Assert.Equal(6, MapRoot.childCount);
+        Assert.Equal(7, MapRoot.childCount);
         Assert.True(Shown("MapRoot/Edit#ZhongDian(Clone)/End"));
         Assert.True(Shown("MapRoot/abs3/Coin"));
-        Assert.True(Shown("7"));
+        Assert.True(Shown("MapRoot/7"));
 
         Host.Click("Grid/BtShanchu");
         Host.Run(0.1f);

@@ -48,11 +48,12 @@ public abstract class GameTest : IDisposable
         Launch();
     }
 
-    // The platform's start message with videos on; its switch request goes to this machine,
-    // where nothing answers here, and the game logs that failure.
+    // The platform's start message with videos on, and its ad class; the switch request goes to
+    // this machine, where nothing answers here, and the game logs that failure.
     protected void VideosOn()
     {
         Host.Send("SdkManager", "InitUM", "key@4399@1@sp@ver");
+        Host.Send("SdkManager", "InitAD", "com.game.Ad");
         for (int i = 0; i < 10 && Errors.Count == 0; i++)
         {
             Thread.Sleep(200);

@@ -149,9 +149,10 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void PrizeWheelSpinsFreeOnceThenNeedsAVideo()
+    public void PrizeWheelSpinsFreeOnceThenNeedsAVideoAndPaysTheSlotsCoins()
     {
         Launch();
+        VideosOn();
         Host.Click("Bt_TurnTable");
         Transform wheel = Host.Find("TableRoot").transform;
         Host.Click("Bt_Play");
@@ -159,6 +160,8 @@ public class MenuTests : GameTest
         Host.Run(3);
         int slot = Mathf.RoundToInt((360 - wheel.eulerAngles.z) / 45) % 8;
         Assert.Contains(slot, new[] { 1, 3, 5, 6, 7 });
+        Assert.Equal(new[] { 1800, 180, 3600, 300, 7200, 480, 600, 900 }[slot], Save.Coin);
+        Assert.Equal(Save.Coin.ToString(), TextOf("TableRoot/Item" + slot + "/Text"));
         Assert.Equal(1, PlayerPrefs.GetInt("PlayCount"));
         Assert.True(Shown("UiTurnTable(Clone)/Root/Bt_Close"));
         Host.Click("Bt_Play");

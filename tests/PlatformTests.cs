@@ -189,6 +189,12 @@ public class PlatformTests : GameTest
             VideosOn(server);
         }
         OpenFlyBox();
+        // Before the platform's ad class is known no video is asked for: it fails at once.
+        Host.Click("Bt_Double");
+        Assert.Equal("广告播放失败", TextOf("UiTip(Clone)/Root/Text"));
+        Assert.True(Music().isPlaying);
+        Host.Run(3);
+        Host.Send("SdkManager", "InitAD", "com.game.Ad");
         Host.Click("Bt_Double");
         Assert.False(Music().isPlaying);
         Assert.Equal(0, Music().volume);
@@ -249,6 +255,21 @@ public class PlatformTests : GameTest
         Assert.Equal(2, Sources().Count);
         Assert.Equal("speedup", effect.clip.name);
         Assert.True(effect.enabled);
+    }
+
+    [Fact]
+    public void NewTracksAndTheSwitchBackTakeTheSetVolumes()
+    {
+        Launch();
+        SoundHelper.Self.SoundValBack = 0.5f;
+        SoundHelper.Self.SoundValOther = 0.5f;
+        SoundHelper.Self.PlaySound("ingame", 1, 0.5f);
+        Assert.Equal(0.25f, Music().volume);
+        SoundHelper.Self.SetBackSound(false);
+        SoundHelper.Self.SetBackSound(true);
+        Assert.Equal(0.5f, Music().volume);
+        SoundHelper.Self.PlaySound("getcoin", 3, 0.5f);
+        Assert.Equal(0.25f, Sources().Single(s => !s.loop).volume);
     }
 
     [Fact]

@@ -168,6 +168,9 @@ public class RaceTests : GameTest
         Assert.Equal(Save.Name, TextOf("UiEnding(Clone)/Root/Rank0/Text"));
         Assert.Equal("50", TextOf("UiEnding(Clone)/Root/CoinRoot/Money"));
         Host.Click("UiEnding(Clone)/Root/Bt_Get");
+        // A second tap while the screen shrinks claims nothing more.
+        Host.Run(0.1f);
+        Host.Click("UiEnding(Clone)/Root/Bt_Get");
         Host.Run(1);
         Assert.Equal(50, Save.Coin);
         Assert.Equal(1, Save.GeneralBoxNub + Save.GoodBoxNub);
@@ -184,6 +187,7 @@ public class RaceTests : GameTest
         Race();
         Host.Trigger("PeopleController", "MapManager/4/End");
         Host.Run(4.1f);
+        Host.Click("UiEnding(Clone)/Root/Bt_Double");
         Host.Click("UiEnding(Clone)/Root/Bt_Double");
         Assert.Equal(0, Save.Coin);
         Host.Send("SdkManager", "OnRewardADSuccess", null);
@@ -204,10 +208,26 @@ public class RaceTests : GameTest
         Host.Run(4.1f);
         Assert.Equal("4", TextOf("UiEndLose(Clone)/Root/Lb_Coin"));
         Host.Click("UiEndLose(Clone)/Root/Bt_Get");
+        Host.Run(0.1f);
+        Host.Click("UiEndLose(Clone)/Root/Bt_Get");
         Host.Run(1);
         Assert.Equal(4, Save.Coin);
         Assert.Equal(4, Save.CaseIndex);
         Assert.True(Shown("UiGameBegin(Clone)"));
+    }
+
+    [Fact]
+    public void ARestartPutsEachOpponentOnItsOwnSlotAndCountsAFinishersProgressAgain()
+    {
+        Launch();
+        Race();
+        Host.Trigger(Ai(0), "MapManager/4/End");
+        AiManager.Self.SetAiCarPos();
+        Assert.NotEqual(AiManager.Self.AiCarList[0].transform.localPosition, AiManager.Self.AiCarList[1].transform.localPosition);
+        AiManager.Self.SetAiStartAni();
+        Host.Run(3.1f);
+        Host.Leave(Ai(0), "MapManager/0");
+        Assert.True(AiManager.Self.AiCarList[0].CurNub > 0);
     }
 
     // How far the car goes in the next tenth of a second.

@@ -424,6 +424,18 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
+        // Stops every tween on the target without completing it.
+        public static void DOKill(this Component target)
+        {
+            foreach (Tween t in DOTweenComponent.tweens)
+            {
+                if ((object)t.target == target)
+                {
+                    t.active = false;
+                }
+            }
+        }
+
         // Stops the tween without completing it; nothing on a null tween.
         public static void Kill(this Tween t, bool complete = false)
         {
