@@ -431,7 +431,7 @@ namespace DG.Tweening
             {
                 if ((object)t.target == target)
                 {
-                    t.active = false;
+                    t.Kill();
                 }
             }
         }
