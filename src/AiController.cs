@@ -183,8 +183,7 @@ public class AiController : MonoBehaviour
         string[] speedtemp = ClientCorresRestMap.aispeed.Split('#');
         // aispeed is "base#min#max"; e.g. "300#80#120" with a roll of 100 gives 300/200*100/100 =
         // 1.5. The max bound is exclusive for int Random.Range.
-        float speedvalue = float.Parse(speedtemp[0]) / 200 * UnityEngine.Random.Range(int.Parse(speedtemp[1]), int.Parse(speedtemp[2])) / 100;
-        LineSpeed = speedvalue;
+        LineSpeed = float.Parse(speedtemp[0]) / 200 * UnityEngine.Random.Range(int.Parse(speedtemp[1]), int.Parse(speedtemp[2])) / 100;
         // Straight speed is capped at 3 before the car multipliers are applied, so every derived
         // speed scales from the capped value.
         if (LineSpeed > 3)
@@ -500,8 +499,7 @@ public class AiController : MonoBehaviour
     void GoLine()
     {
         
-        Vector3 fowad = this.transform.forward;
-        this.transform.position += fowad * Time.deltaTime * (LineSpeed + AddLineSpeed);
+        this.transform.position += this.transform.forward * Time.deltaTime * (LineSpeed + AddLineSpeed);
     }
 
     void FixedUpdate()
@@ -546,7 +544,6 @@ public class AiController : MonoBehaviour
             else
             {
                 movetime = movetime + Time.deltaTime;
-                Vector3 fowad = this.transform.forward;
                 SetPar(2);
                 BeginAround = true;
 
@@ -692,7 +689,7 @@ public class AiController : MonoBehaviour
                     if(RestModelEular)
                     {
                         RestModelEular = false;
-                        resttween3 = CarModel.transform.DORotate(new Vector3(0, temp, 0), RotatingAnimationTime - 0.15f, RotateMode.Fast).OnComplete(delegate
+                        resttween3 = CarModel.DORotate(new Vector3(0, temp, 0), RotatingAnimationTime - 0.15f, RotateMode.Fast).OnComplete(delegate
                         {
                             resttween3 = CarModel.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f, RotateMode.Fast);
                         });

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System;
 using MyJson;
 
 #region MapPropertyItem
@@ -62,33 +61,33 @@ public class MapPropertyItem : VoBase
 		JsonNode_Object jb = (JsonNode_Object)json;
 		if (jb.ContainsKey("id") && !jb["id"].IsNull())
 		{
-			// The explicit Int32 conversion is applied to whatever number the node holds, so a
+			// The int conversion is applied to whatever number the node holds, so a
 			// fractional value in the file does not survive as a fraction.
-			id = (Int32)(JsonNode_ValueNumber)jb["id"];
+			id = (JsonNode_ValueNumber)jb["id"];
 		}
 		if (jb.ContainsKey("coin") && !jb["coin"].IsNull())
 		{
-			coin = (Int32)(JsonNode_ValueNumber)jb["coin"];
+			coin = (JsonNode_ValueNumber)jb["coin"];
 		}
 		if (jb.ContainsKey("resid") && !jb["resid"].IsNull())
 		{
-			resid = (Int32)(JsonNode_ValueNumber)jb["resid"];
+			resid = (JsonNode_ValueNumber)jb["resid"];
 		}
 		if (jb.ContainsKey("type") && !jb["type"].IsNull())
 		{
-			type = (Int32)(JsonNode_ValueNumber)jb["type"];
+			type = (JsonNode_ValueNumber)jb["type"];
 		}
 		if (jb.ContainsKey("sp_down") && !jb["sp_down"].IsNull())
 		{
-			sp_down = (Int32)(JsonNode_ValueNumber)jb["sp_down"];
+			sp_down = (JsonNode_ValueNumber)jb["sp_down"];
 		}
 		if (jb.ContainsKey("map") && !jb["map"].IsNull())
 		{
-			map = (Int32)(JsonNode_ValueNumber)jb["map"];
+			map = (JsonNode_ValueNumber)jb["map"];
 		}
 		if (jb.ContainsKey("backdrop") && !jb["backdrop"].IsNull())
 		{
-			backdrop = (Int32)(JsonNode_ValueNumber)jb["backdrop"];
+			backdrop = (JsonNode_ValueNumber)jb["backdrop"];
 		}
 		if (jb.ContainsKey("numrange") && !jb["numrange"].IsNull())
 		{
@@ -96,7 +95,7 @@ public class MapPropertyItem : VoBase
 		}
 		if (jb.ContainsKey("aicount") && !jb["aicount"].IsNull())
 		{
-			aicount = (Int32)(JsonNode_ValueNumber)jb["aicount"];
+			aicount = (JsonNode_ValueNumber)jb["aicount"];
 		}
 		if (jb.ContainsKey("aispeed") && !jb["aispeed"].IsNull())
 		{
@@ -192,11 +191,11 @@ public class MainExcTextItem : VoBase
 		JsonNode_Object jb = (JsonNode_Object)json;
 		if (jb.ContainsKey("id") && !jb["id"].IsNull())
 		{
-			id = (Int32)(JsonNode_ValueNumber)jb["id"];
+			id = (JsonNode_ValueNumber)jb["id"];
 		}
 		if (jb.ContainsKey("bgtype") && !jb["bgtype"].IsNull())
 		{
-			bgtype = (Int32)(JsonNode_ValueNumber)jb["bgtype"];
+			bgtype = (JsonNode_ValueNumber)jb["bgtype"];
 		}
 		if (jb.ContainsKey("mapstr") && !jb["mapstr"].IsNull())
 		{
@@ -275,31 +274,31 @@ public class UsePlayConfig : VoBase
 		}
 		if (jb.ContainsKey("addcartime") && !jb["addcartime"].IsNull())
 		{
-			addcartime = (Int32)(JsonNode_ValueNumber)jb["addcartime"];
+			addcartime = (JsonNode_ValueNumber)jb["addcartime"];
 		}
 		if (jb.ContainsKey("FlyBoxTime") && !jb["FlyBoxTime"].IsNull())
 		{
-			FlyBoxTime = (Int32)(JsonNode_ValueNumber)jb["FlyBoxTime"];
+			FlyBoxTime = (JsonNode_ValueNumber)jb["FlyBoxTime"];
 		}
 		if (jb.ContainsKey("CaseIndex") && !jb["CaseIndex"].IsNull())
 		{
-			CaseIndex = (Int32)(JsonNode_ValueNumber)jb["CaseIndex"];
+			CaseIndex = (JsonNode_ValueNumber)jb["CaseIndex"];
 		}
 		if (jb.ContainsKey("CarIndex") && !jb["CarIndex"].IsNull())
 		{
-			CarIndex = (Int32)(JsonNode_ValueNumber)jb["CarIndex"];
+			CarIndex = (JsonNode_ValueNumber)jb["CarIndex"];
 		}
 		if (jb.ContainsKey("GoodBoxNub") && !jb["GoodBoxNub"].IsNull())
 		{
-			GoodBoxNub = (Int32)(JsonNode_ValueNumber)jb["GoodBoxNub"];
+			GoodBoxNub = (JsonNode_ValueNumber)jb["GoodBoxNub"];
 		}
 		if (jb.ContainsKey("GeneralBoxNub") && !jb["GeneralBoxNub"].IsNull())
 		{
-			GeneralBoxNub = (Int32)(JsonNode_ValueNumber)jb["GeneralBoxNub"];
+			GeneralBoxNub = (JsonNode_ValueNumber)jb["GeneralBoxNub"];
 		}
 		if (jb.ContainsKey("MaxCarIndex") && !jb["MaxCarIndex"].IsNull())
 		{
-			MaxCarIndex = (Int32)(JsonNode_ValueNumber)jb["MaxCarIndex"];
+			MaxCarIndex = (JsonNode_ValueNumber)jb["MaxCarIndex"];
 		}
 		if (jb.ContainsKey("LeaveTime") && !jb["LeaveTime"].IsNull())
 		{
@@ -307,23 +306,23 @@ public class UsePlayConfig : VoBase
 		}
 		if (jb.ContainsKey("Coin") && !jb["Coin"].IsNull())
 		{
-			Coin = (Int32)(JsonNode_ValueNumber)jb["Coin"];
+			Coin = (JsonNode_ValueNumber)jb["Coin"];
 		}
 		if (jb.ContainsKey("CurBody0") && !jb["CurBody0"].IsNull())
 		{
-			CurBody0 = (Int32)(JsonNode_ValueNumber)jb["CurBody0"];
+			CurBody0 = (JsonNode_ValueNumber)jb["CurBody0"];
 		}
 		if (jb.ContainsKey("CurBody1") && !jb["CurBody1"].IsNull())
 		{
-			CurBody1 = (Int32)(JsonNode_ValueNumber)jb["CurBody1"];
+			CurBody1 = (JsonNode_ValueNumber)jb["CurBody1"];
 		}
 		if (jb.ContainsKey("CurBody2") && !jb["CurBody2"].IsNull())
 		{
-			CurBody2 = (Int32)(JsonNode_ValueNumber)jb["CurBody2"];
+			CurBody2 = (JsonNode_ValueNumber)jb["CurBody2"];
 		}
 		if (jb.ContainsKey("CurBody3") && !jb["CurBody3"].IsNull())
 		{
-			CurBody3 = (Int32)(JsonNode_ValueNumber)jb["CurBody3"];
+			CurBody3 = (JsonNode_ValueNumber)jb["CurBody3"];
 		}
 	}
 }
@@ -427,18 +426,18 @@ public class BufItem : VoBase
 		JsonNode_Object jb = (JsonNode_Object)json;
 		if (jb.ContainsKey("BufId") && !jb["BufId"].IsNull())
 		{
-			BufId = (Int32)(JsonNode_ValueNumber)jb["BufId"];
+			BufId = (JsonNode_ValueNumber)jb["BufId"];
 		}
 		if (jb.ContainsKey("NeedTime") && !jb["NeedTime"].IsNull())
 		{
 			// Read as float, matching the field, so a value such as 2.5 keeps its fraction here
-			// but would not in the Int32 reads elsewhere.
-			NeedTime = (float)(JsonNode_ValueNumber)jb["NeedTime"];
+			// but would not in the int reads elsewhere.
+			NeedTime = (JsonNode_ValueNumber)jb["NeedTime"];
 
 		}
 		if (jb.ContainsKey("UseTime") && !jb["UseTime"].IsNull())
 		{
-			UseTime = (float)(JsonNode_ValueNumber)jb["UseTime"];
+			UseTime = (JsonNode_ValueNumber)jb["UseTime"];
 		}
 	}
 }
@@ -528,19 +527,19 @@ public class SponsorItem : VoBase
 		JsonNode_Object jb = (JsonNode_Object)json;
 		if (jb.ContainsKey("id") && !jb["id"].IsNull())
 		{
-			id = (Int32)(JsonNode_ValueNumber)jb["id"];
+			id = (JsonNode_ValueNumber)jb["id"];
 		}
 		if (jb.ContainsKey("scxid") && !jb["scxid"].IsNull())
 		{
-			scxid = (Int32)(JsonNode_ValueNumber)jb["scxid"];
+			scxid = (JsonNode_ValueNumber)jb["scxid"];
 		}
 		if (jb.ContainsKey("type") && !jb["type"].IsNull())
 		{
-			type = (Int32)(JsonNode_ValueNumber)jb["type"];
+			type = (JsonNode_ValueNumber)jb["type"];
 		}
 		if (jb.ContainsKey("nub") && !jb["nub"].IsNull())
 		{
-			nub = (Int32)(JsonNode_ValueNumber)jb["nub"];
+			nub = (JsonNode_ValueNumber)jb["nub"];
 		}
 		if (jb.ContainsKey("cost") && !jb["cost"].IsNull())
 		{
@@ -713,11 +712,11 @@ public class ramcaritem : VoBase
 		JsonNode_Object jb = (JsonNode_Object)json;
 		if (jb.ContainsKey("id") && !jb["id"].IsNull())
 		{
-			id = (Int32)(JsonNode_ValueNumber)jb["id"];
+			id = (JsonNode_ValueNumber)jb["id"];
 		}
 		if (jb.ContainsKey("carid") && !jb["carid"].IsNull())
 		{
-			carid = (Int32)(JsonNode_ValueNumber)jb["carid"];
+			carid = (JsonNode_ValueNumber)jb["carid"];
 		}
 		if (jb.ContainsKey("str") && !jb["str"].IsNull())
 		{
@@ -725,7 +724,7 @@ public class ramcaritem : VoBase
 		}
 		if (jb.ContainsKey("type") && !jb["type"].IsNull())
 		{
-			type = (Int32)(JsonNode_ValueNumber)jb["type"];
+			type = (JsonNode_ValueNumber)jb["type"];
 		}
 	}
 }
@@ -735,7 +734,7 @@ public class ramcaritem : VoBase
 #region boxprobconfig
 
 /// <summary>
-/// Box drop odds table; the values are whole numbers read through Int32, so fractional odds in the
+/// Box drop odds table; the values are whole numbers read as int, so fractional odds in the
 /// file do not survive.
 /// </summary>
 public class boxprobconfig : VoBase
@@ -823,35 +822,35 @@ public class boxprobitem : VoBase
 		JsonNode_Object jb = (JsonNode_Object)json;
 		if (jb.ContainsKey("boxid") && !jb["boxid"].IsNull())
 		{
-			boxid = (Int32)(JsonNode_ValueNumber)jb["boxid"];
+			boxid = (JsonNode_ValueNumber)jb["boxid"];
 		}
 		if (jb.ContainsKey("mod") && !jb["mod"].IsNull())
 		{
-			mod = (Int32)(JsonNode_ValueNumber)jb["mod"];
+			mod = (JsonNode_ValueNumber)jb["mod"];
 		}
 		if (jb.ContainsKey("enj") && !jb["enj"].IsNull())
 		{
-			enj = (Int32)(JsonNode_ValueNumber)jb["enj"];
+			enj = (JsonNode_ValueNumber)jb["enj"];
 		}
 		if (jb.ContainsKey("pai1") && !jb["pai1"].IsNull())
 		{
-			pai1 = (Int32)(JsonNode_ValueNumber)jb["pai1"];
+			pai1 = (JsonNode_ValueNumber)jb["pai1"];
 		}
 		if (jb.ContainsKey("pai2") && !jb["pai2"].IsNull())
 		{
-			pai2 = (Int32)(JsonNode_ValueNumber)jb["pai2"];
+			pai2 = (JsonNode_ValueNumber)jb["pai2"];
 		}
 		if (jb.ContainsKey("tire1") && !jb["tire1"].IsNull())
 		{
-			tire1 = (Int32)(JsonNode_ValueNumber)jb["tire1"];
+			tire1 = (JsonNode_ValueNumber)jb["tire1"];
 		}
 		if (jb.ContainsKey("tire2") && !jb["tire2"].IsNull())
 		{
-			tire2 = (Int32)(JsonNode_ValueNumber)jb["tire2"];
+			tire2 = (JsonNode_ValueNumber)jb["tire2"];
 		}
 		if (jb.ContainsKey("tire3") && !jb["tire3"].IsNull())
 		{
-			tire3 = (Int32)(JsonNode_ValueNumber)jb["tire3"];
+			tire3 = (JsonNode_ValueNumber)jb["tire3"];
 		}
 	}
 }
@@ -940,15 +939,15 @@ public class caseboxitem : VoBase
 		JsonNode_Object jb = (JsonNode_Object)json;
 		if (jb.ContainsKey("caseid") && !jb["caseid"].IsNull())
 		{
-			caseid = (Int32)(JsonNode_ValueNumber)jb["caseid"];
+			caseid = (JsonNode_ValueNumber)jb["caseid"];
 		}
 		if (jb.ContainsKey("box1prob") && !jb["box1prob"].IsNull())
 		{
-			box1prob = (Int32)(JsonNode_ValueNumber)jb["box1prob"];
+			box1prob = (JsonNode_ValueNumber)jb["box1prob"];
 		}
 		if (jb.ContainsKey("box2prob") && !jb["box2prob"].IsNull())
 		{
-			box2prob = (Int32)(JsonNode_ValueNumber)jb["box2prob"];
+			box2prob = (JsonNode_ValueNumber)jb["box2prob"];
 		}
 	}
 }

@@ -20,8 +20,7 @@ public class CarConfig : VoBase
             {
                 // Null cars are written as JSON null. On reading they come back as null slots, so
                 // positions are kept.
-                IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-                jl.Add(node);
+                jl.Add(item != null ? item.Serialized() : jsonNull());
             }
             json["list"] = jl;
         }

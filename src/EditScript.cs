@@ -170,93 +170,93 @@ public class EditScript : MonoBehaviour
                     // The turn is decided by the previous piece's index, not by this one, because
                     // that piece's shape sets the heading of what follows.
                     ts.position = Self.BeginPos.CurTs.Find("End").position;
-                    int tempTatic = Self.BeginPos.curresindex;
-                    Debug.Log(tempTatic);
+                    int prevResIndex = Self.BeginPos.curresindex;
+                    Debug.Log(prevResIndex);
                     // Left turns subtract from the previous yaw and right turns add to it.
                     // Example: after a piece at yaw 0 with index 0 (left 90), the new yaw is -90,
                     // which Unity stores as 270. Indices 8 and above keep the previous heading.
-                    if (tempTatic == 0)
+                    if (prevResIndex == 0)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 90, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 2)
+                    else if (prevResIndex == 2)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 180, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 4)
+                    else if (prevResIndex == 4)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 270, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 6)
+                    else if (prevResIndex == 6)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 360, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 1)
+                    else if (prevResIndex == 1)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 90, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 3)
+                    else if (prevResIndex == 3)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 180, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 5)
+                    else if (prevResIndex == 5)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 270, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 7)
+                    else if (prevResIndex == 7)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 360, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 8)
+                    else if (prevResIndex == 8)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
 
                     }
-                    else if (tempTatic == 9)
+                    else if (prevResIndex == 9)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 10)
+                    else if (prevResIndex == 10)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 11)
+                    else if (prevResIndex == 11)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 12)
+                    else if (prevResIndex == 12)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 13)
+                    else if (prevResIndex == 13)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 14)
+                    else if (prevResIndex == 14)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 15)
+                    else if (prevResIndex == 15)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 16)
+                    else if (prevResIndex == 16)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 17)
+                    else if (prevResIndex == 17)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (tempTatic == 18)
+                    else if (prevResIndex == 18)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }

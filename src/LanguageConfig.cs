@@ -21,8 +21,7 @@ public class LanguageConfig : VoBase
             {
                 // A null element is written as JSON null. Reading it back drops it from the list,
                 // so the positions of later items shift down.
-                IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-                jl.Add(node);
+                jl.Add(item != null ? item.Serialized() : jsonNull());
             }
             json["list"] = jl;
         }

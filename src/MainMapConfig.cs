@@ -21,8 +21,7 @@ public class MainMapConfig : VoBase
             {
                 // Null entries are written as JSON null and skipped on reading, so the list can
                 // come back shorter.
-                IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-                jl.Add(node);
+                jl.Add(item != null ? item.Serialized() : jsonNull());
             }
             json["list"] = jl;
         }

@@ -23,8 +23,7 @@ public class MapItemConfig : VoBase
             JsonNode_Array jl = new JsonNode_Array();
             foreach (BuildConfigItem item in list)
             {
-                IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-                jl.Add(node);
+                jl.Add(item != null ? item.Serialized() : jsonNull());
             }
             json["list"] = jl;
         }
@@ -44,8 +43,7 @@ public class MapItemConfig : VoBase
 			JsonNode_Array jl = new JsonNode_Array();
 			foreach (BuildConfigItem item in abslist)
 			{
-				IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-				jl.Add(node);
+				jl.Add(item != null ? item.Serialized() : jsonNull());
 			}
 			json["abslist"] = jl;
 		}
@@ -59,8 +57,7 @@ public class MapItemConfig : VoBase
 			JsonNode_Array jl = new JsonNode_Array();
 			foreach (BuildConfigItem item in decoratelist)
 			{
-				IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-				jl.Add(node);
+				jl.Add(item != null ? item.Serialized() : jsonNull());
 			}
 			json["decoratelist"] = jl;
 		}

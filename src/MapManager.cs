@@ -60,10 +60,10 @@ public class MapManager : MonoBehaviour
                     // 7 are right bends that add the same. Indices 8 and up copy the previous yaw.
                     // Example: previous yaw 30 after piece 2 gives -150, which Unity reads back as
                     // 210.
-                    int temp = Self.BeginPos.curresindex;
+                    int prevResIndex = Self.BeginPos.curresindex;
                     Debug.LogError(MapManager.self.MainMapNub);
                     //记录等同直路和弯
-                    if (temp == 0)
+                    if (prevResIndex == 0)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 90f, ts.eulerAngles.z);
                         // The tally added in this branch belongs to the previous piece, so a piece
@@ -71,78 +71,78 @@ public class MapManager : MonoBehaviour
                         // divided by 45; 90 degrees adds 2.
                         MapManager.self.MainMapNub += 2;
                     }
-                    else if (temp == 2)
+                    else if (prevResIndex == 2)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 180f, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 4;
                     }
-                    else if (temp == 4)
+                    else if (prevResIndex == 4)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 270f, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 6;
                     }
-                    else if (temp == 6)
+                    else if (prevResIndex == 6)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y - 360f, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 8;
                     }
                     //================================================
-                    else if (temp == 1)
+                    else if (prevResIndex == 1)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 90f, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 2;
                     }
-                    else if (temp == 3)
+                    else if (prevResIndex == 3)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 180f, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 4;
                     }
-                    else if (temp == 5)
+                    else if (prevResIndex == 5)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 270f, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 6;
                     }
-                    else if (temp == 7)
+                    else if (prevResIndex == 7)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y + 360f, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 8;
                     }
                     //==================================================
-                    else if (temp == 8)
+                    else if (prevResIndex == 8)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 1;
                     }
-                    else if (temp == 9)
+                    else if (prevResIndex == 9)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                     }
-                    else if (temp == 10)
+                    else if (prevResIndex == 10)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 1;
                     }
-                    else if (temp == 11)
+                    else if (prevResIndex == 11)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 2;
                     }
-                    else if (temp == 12)
+                    else if (prevResIndex == 12)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 2;
                     }
-                    else if (temp == 13)
+                    else if (prevResIndex == 13)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 2;
                     }
-                    else if (temp == 14)
+                    else if (prevResIndex == 14)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 2;
                     }
-                    else if (temp == 15)
+                    else if (prevResIndex == 15)
                     {
                         ts.eulerAngles = new Vector3(ts.eulerAngles.x, Self.BeginPos.CurTs.eulerAngles.y, ts.eulerAngles.z);
                         MapManager.self.MainMapNub += 2;
@@ -159,69 +159,68 @@ public class MapManager : MonoBehaviour
                 ts.eulerAngles = new Vector3(config.AngleX, config.AngleY, config.AngleZ);
                 // Uses the same per-index tally as the chained branch, applied to this piece's own
                 // index.
-                int temp = resindex;
-                if (temp == 0)
+                if (resindex == 0)
                 {
                     MapManager.self.MainMapNub += 2;
                 }
-                else if (temp == 2)
+                else if (resindex == 2)
                 {
                     MapManager.self.MainMapNub += 4;
                 }
-                else if (temp == 4)
+                else if (resindex == 4)
                 {
                     MapManager.self.MainMapNub += 6;
                 }
-                else if (temp == 6)
+                else if (resindex == 6)
                 {
                     MapManager.self.MainMapNub += 8;
                 }
                 //================================================
-                else if (temp == 1)
+                else if (resindex == 1)
                 {
                     MapManager.self.MainMapNub += 2;
                 }
-                else if (temp == 3)
+                else if (resindex == 3)
                 {
                     MapManager.self.MainMapNub += 4;
                 }
-                else if (temp == 5)
+                else if (resindex == 5)
                 {
                     MapManager.self.MainMapNub += 6;
                 }
-                else if (temp == 7)
+                else if (resindex == 7)
                 {
                     MapManager.self.MainMapNub += 8;
                 }
                 //==================================================
-                else if (temp == 8)
+                else if (resindex == 8)
                 {
                     MapManager.self.MainMapNub += 1;
                 }
-                else if (temp == 9)
+                else if (resindex == 9)
                 {
                 }
-                else if (temp == 10)
+                else if (resindex == 10)
                 {
                     MapManager.self.MainMapNub += 1;
                 }
-                else if (temp == 11)
+                else if (resindex == 11)
                 {
                     MapManager.self.MainMapNub += 2;
                 }
-                else if (temp == 12)
+                else if (resindex == 12)
                 {
                     MapManager.self.MainMapNub += 2;
                 }
-                else if (temp == 13)
+                else if (resindex == 13)
                 {
                     MapManager.self.MainMapNub += 2;
                 }
-                else if (temp == 14)
+                else if (resindex == 14)
                 {
                     MapManager.self.MainMapNub += 2;
                 }
-                else if (temp == 15)
+                else if (resindex == 15)
                 {
                     MapManager.self.MainMapNub += 2;
                 }

@@ -19,8 +19,7 @@ public class MapPropertyConfig : VoBase
             foreach (MapPropertyItem item in list)
             {
                 // Null entries become JSON null and come back as null array slots.
-                IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-                jl.Add(node);
+                jl.Add(item != null ? item.Serialized() : jsonNull());
             }
             json["list"] = jl;
         }

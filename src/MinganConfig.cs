@@ -21,8 +21,7 @@ public class MinganConfig : VoBase
             {
                 // A null word entry becomes JSON null and is dropped on reading, so its position
                 // is not kept.
-                IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-                jl.Add(node);
+                jl.Add(item != null ? item.Serialized() : jsonNull());
             }
             json["list"] = jl;
         }

@@ -299,11 +299,9 @@ public class SoundHelper : MonoBehaviour
     /// <returns></returns>
     public AudioClip LoadSound(string name)
     {
-        AudioClip backAudio = null;
         // Loads from Resources/Sound/<name>. Gives null if the file is missing or is not an
         // AudioClip.
-        backAudio = Resources.Load("Sound/" + name) as AudioClip;
-        return backAudio;
+        return Resources.Load("Sound/" + name) as AudioClip;
     }
 
     public void StopOtherSound()

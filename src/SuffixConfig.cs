@@ -20,8 +20,7 @@ public class SuffixConfig : VoBase
             {
                 // Round-trips as JSON null, and reading it back leaves a null slot at the same
                 // position.
-                IJsonNode node = (item != null ? item.Serialized() : jsonNull());
-                jl.Add(node);
+                jl.Add(item != null ? item.Serialized() : jsonNull());
             }
             json["list"] = jl;
         }

@@ -95,7 +95,7 @@ public class UiChangeCar : ItemBase
         int id = CenterIndex + 1;
         if (ConfigManager.CurPlayerConfig.CarIndex != id)
         {
-            ConfigManager.CurPlayerConfig.CarIndex = CenterIndex + 1;
+            ConfigManager.CurPlayerConfig.CarIndex = id;
             // Player properties are rebuilt only when the car actually changes.
             PeopleController.Self.InitProperty();
         }

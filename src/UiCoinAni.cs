@@ -159,7 +159,7 @@ public class UiCoinAni : ItemBase
 
             Sequence seq = DOTween.Sequence();
 
-          seq.Insert(0, CoinSpList[i].transform.DOPath(pathlist, .25f, PathType.CatmullRom, PathMode.Full3D, 10, null))
+          seq.Insert(0, CoinSpList[i].transform.DOPath(pathlist, .25f, PathType.CatmullRom))
             .Insert(0.25f, CoinSpList[i].transform.DOScale(Vector3.zero, 0.1f));
             yield return new WaitForSeconds(0.05f);
         }

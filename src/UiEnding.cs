@@ -77,14 +77,13 @@ public class UiEnding : ItemBase
     {
         List<int> list = new List<int>();
         List<PropItem> ItemList = new List<PropItem>();
-        boxprobitem temboxitem = item;
-        ItemList.Add(new PropItem(0, temboxitem.mod));
-        ItemList.Add(new PropItem(1, temboxitem.enj));
-        ItemList.Add(new PropItem(2, temboxitem.pai1));
-        ItemList.Add(new PropItem(3, temboxitem.pai2));
-        ItemList.Add(new PropItem(4, temboxitem.tire1));
-        ItemList.Add(new PropItem(5, temboxitem.tire2));
-        ItemList.Add(new PropItem(6, temboxitem.tire3));
+        ItemList.Add(new PropItem(0, item.mod));
+        ItemList.Add(new PropItem(1, item.enj));
+        ItemList.Add(new PropItem(2, item.pai1));
+        ItemList.Add(new PropItem(3, item.pai2));
+        ItemList.Add(new PropItem(4, item.tire1));
+        ItemList.Add(new PropItem(5, item.tire2));
+        ItemList.Add(new PropItem(6, item.tire3));
         // Assumes the seven weights sum to 100; if they sum to less, a roll can miss every bucket,
         // fewer than two indices are added, and list[1] below throws.
         int maxprop = 100;
