@@ -46,8 +46,8 @@ public class AiController : MonoBehaviour
     {
         this.CurRigBody = this.transform.GetComponent<Rigidbody>();
         CarModel = transform.Find("Model");
-        GameObject s = new GameObject();
-        s.transform.parent = this.transform;
+        GameObject child = new GameObject();
+        child.transform.parent = this.transform;
     }
 
     Vector3 LastPeoVct = Vector3.zero;
@@ -222,14 +222,14 @@ public class AiController : MonoBehaviour
             CumulativeSpeed = 0;
             CumulativeOffsetAngle = 0;
             InCurve = true;
-            Transform collsion = collider.transform.parent;
+            Transform curve = collider.transform.parent;
             // The parent is named "R#angle" or "X#angle": R adds the angle and orbits Center2
             // clockwise; anything else subtracts it and orbits Center1.
-            string[] direction = collsion.name.Split('#');
+            string[] direction = curve.name.Split('#');
             if (direction[0] == "R")
             {
                 Round = 2;
-                Center = collsion.Find("Center2");
+                Center = curve.Find("Center2");
                 CurTrueOrientation += int.Parse(direction[1]);
                 // Keeps the heading in (-360, 360) with its sign; e.g. -370 becomes -10 and 370
                 // becomes 10.
@@ -247,7 +247,7 @@ public class AiController : MonoBehaviour
             }
             else
             {
-                Center = collsion.Find("Center1");
+                Center = curve.Find("Center1");
                 Round = 1;
                 CurTrueOrientation -= int.Parse(direction[1]);
                 if (CurTrueOrientation > 0)
@@ -292,12 +292,12 @@ public class AiController : MonoBehaviour
                 else
                 {
                     NeedCurve = false;
-                    SplitAndReset(name);
+                    CancelCurve(name);
                 }
             }else
             {
                 NeedCurve = false;
-                SplitAndReset(name);
+                CancelCurve(name);
             }
             
         }
@@ -435,7 +435,7 @@ public class AiController : MonoBehaviour
         NeedCurve = needcurve;
         if(!needcurve)
         {
-            SplitAndReset(this.name);
+            CancelCurve(this.name);
         }
     }
     /// <summary>
@@ -464,23 +464,23 @@ public class AiController : MonoBehaviour
     /// <summary>
     /// 取消拐弯
     /// </summary>
-    public void SplitAndReset(string name)
+    public void CancelCurve(string name)
     { 
         InCurve = false;
         Center = null;
     }
 
     /// <summary>
-    /// Holds A back until the left mouse button is released.
+    /// Holds onRelease back until the left mouse button is released.
     /// </summary>
-    public IEnumerator RestInCurSwitch(System.Action A)
+    public IEnumerator RestInCurSwitch(System.Action onRelease)
     {
         BeginIe = true;
         while (Input.GetMouseButton(0))
         {
             yield return 1;
         }
-        A();
+        onRelease();
         BeginIe = false;
     }
     public void UpdateCamRotate()
@@ -575,15 +575,15 @@ public class AiController : MonoBehaviour
                 transform.RotateAround(Center.position, new Vector3(0, 10, 0), speedv);
                 // The cross product of the radial direction and up is the tangent; the car faces
                 // forward along it through "Head", with the sign chosen by Round.
-                Vector3 heading1 = Vector3.Cross(Vector3.Normalize(this.transform.position - Center.position), new Vector3(0, 1, 0));
+                Vector3 heading = Vector3.Cross(Vector3.Normalize(this.transform.position - Center.position), new Vector3(0, 1, 0));
                 Transform headTrans = this.transform.Find("Head");
                 if (Round == 1)
                 {
-                    headTrans.position = this.transform.position + heading1;
+                    headTrans.position = this.transform.position + heading;
                 }
                 else
                 {
-                    headTrans.position = this.transform.position - heading1;
+                    headTrans.position = this.transform.position - heading;
                 }
                 this.transform.LookAt(headTrans);
                 // The body skews by RotationAngle each step until the total passes pianyisx,
@@ -668,17 +668,17 @@ public class AiController : MonoBehaviour
 
                     // The car first turns to 10° short of the target heading, then snaps the last
                     // part in 0.15 s. huizheng/100 must be above 0.15.
-                    int temp = 0;
+                    int nearHeading = 0;
                     if (CurTrueOrientation > 0)
                     {
-                        temp = CurTrueOrientation - 10;
+                        nearHeading = CurTrueOrientation - 10;
                     }
                     else
                     {
-                        temp = CurTrueOrientation + 10;
+                        nearHeading = CurTrueOrientation + 10;
                     }
 
-                    resttween1 = transform.DORotate(new Vector3(0, temp, 0), RotatingAnimationTime - 0.15f, RotateMode.Fast).OnComplete(delegate
+                    resttween1 = transform.DORotate(new Vector3(0, nearHeading, 0), RotatingAnimationTime - 0.15f, RotateMode.Fast).OnComplete(delegate
                     {
                     resttween2 =    transform.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f, RotateMode.Fast).OnComplete(delegate
                         {
@@ -689,7 +689,7 @@ public class AiController : MonoBehaviour
                     if(RestModelEular)
                     {
                         RestModelEular = false;
-                        resttween3 = CarModel.DORotate(new Vector3(0, temp, 0), RotatingAnimationTime - 0.15f, RotateMode.Fast).OnComplete(delegate
+                        resttween3 = CarModel.DORotate(new Vector3(0, nearHeading, 0), RotatingAnimationTime - 0.15f, RotateMode.Fast).OnComplete(delegate
                         {
                             resttween3 = CarModel.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f, RotateMode.Fast);
                         });

@@ -44,26 +44,26 @@ public class AiManager :MonoBehaviour{
                 break;
             }
         }
-        int temp = ClientCorresRestMap.aicount;
-        string[] temprangestr = ClientCorresRestMap.numrange.Split('#');
-        for (int i = 0; i < temp; i++)
+        int aiCount = ClientCorresRestMap.aicount;
+        string[] rankRange = ClientCorresRestMap.numrange.Split('#');
+        for (int i = 0; i < aiCount; i++)
         {
             // numrange is "min#max"; max is exclusive and chooses the AiCar prefab number, which
             // is also the car config index.
-            int rank = UnityEngine.Random.Range(int.Parse(temprangestr[0]), int.Parse(temprangestr[1]));
-            AiController cc = GameObject.Instantiate((GameObject)Resources.Load("EditModel/AiCar" + rank)).GetComponent<AiController>();
-            int rand = UnityEngine.Random.Range(0, ConfigManager.CurAiConfig.list.Count);
+            int rank = UnityEngine.Random.Range(int.Parse(rankRange[0]), int.Parse(rankRange[1]));
+            AiController aiCar = GameObject.Instantiate((GameObject)Resources.Load("EditModel/AiCar" + rank)).GetComponent<AiController>();
+            int nameIndex = UnityEngine.Random.Range(0, ConfigManager.CurAiConfig.list.Count);
             // A name matching the player is rerolled only once, so a match can still happen.
-            if(ConfigManager.CurAiConfig.list[rand].name == PeopleController.Self.Name)
+            if(ConfigManager.CurAiConfig.list[nameIndex].name == PeopleController.Self.Name)
             {
-                rand = UnityEngine.Random.Range(0, ConfigManager.CurAiConfig.list.Count);
+                nameIndex = UnityEngine.Random.Range(0, ConfigManager.CurAiConfig.list.Count);
             }
-            cc.AiName = ConfigManager.CurAiConfig.list[rand].name;
-            cc.transform.SetParent(this.transform);
+            aiCar.AiName = ConfigManager.CurAiConfig.list[nameIndex].name;
+            aiCar.transform.SetParent(this.transform);
             // The loop index is the grid slot, so more than 5 opponents stack on the last slot.
-            cc.InitProperty(rank, ConfigManager.CurPlayerConfig.CaseIndex,i);
-            cc.StopGame();
-            AiCarList.Add(cc);
+            aiCar.InitProperty(rank, ConfigManager.CurPlayerConfig.CaseIndex,i);
+            aiCar.StopGame();
+            AiCarList.Add(aiCar);
         }
     }
     public void SetAiStartAni()

@@ -206,7 +206,7 @@ public class SoundHelper : MonoBehaviour
     /// <param name="type">类型  1背景音乐  2玩家音乐  3其他音效</param>
     public void PlaySound(string name, int type, float soundval = 1)
     {
-        AudioClip backAudio = null;
+        AudioClip clip = null;
         if (type == 1 && backSoundEnable == false)
         {
             return;
@@ -227,7 +227,7 @@ public class SoundHelper : MonoBehaviour
             {
                 return;
             }
-            backAudio = LoadSound(name);
+            clip = LoadSound(name);
             if (backSource == null)
             {
                 // Created from the template on first use and reused after that.
@@ -235,33 +235,33 @@ public class SoundHelper : MonoBehaviour
                 backSource.transform.parent = this.transform;
             }
             backSource.enabled = true;
-            backSource.clip = backAudio;
+            backSource.clip = clip;
             backSource.Play();
             backSource.loop = true;
             backSource.volume = soundValBack * soundval;
         }
         else
         {
-            // Type 2 uses the player pool; any other value except 1 uses the other pool.
-            List<AudioSource> am = playerAudio;
+            // Type 3 uses the other pool; any other value except 1 uses the player pool.
+            List<AudioSource> pool = playerAudio;
             float soundV = soundValPalyer;
             if (type == 3)
             {
-                am = otherAudio;
+                pool = otherAudio;
                 soundV = soundValOther;
             }
-            backAudio = LoadSound(name);
+            clip = LoadSound(name);
             // A missing resource gives null, and then nothing plays and no error is raised.
-            if (backAudio != null)
+            if (clip != null)
             {
                 AudioSource item = null;
                 // Reuses the first idle source, or clones a new one. The pool grows to the most
                 // effects ever heard at once and never shrinks.
-                for (int i = 0; i < am.Count; i++)
+                for (int i = 0; i < pool.Count; i++)
                 {
-                    if (am[i].enabled == false)
+                    if (pool[i].enabled == false)
                     {
-                        item = am[i];
+                        item = pool[i];
                         break;
                     }
                 }
@@ -269,27 +269,27 @@ public class SoundHelper : MonoBehaviour
                 {
                     item = Instantiate(sourceAudio);
                     item.transform.parent = this.transform;
-                    am.Add(item);
+                    pool.Add(item);
                 }
                 if (item != null)
                 {
                     item.enabled = true;
-                    item.clip = backAudio;
+                    item.clip = clip;
                     item.Play();
                     item.loop = false;
                     item.volume = soundV * soundval;
                     // Frees the source 0.1 s after the clip ends; a 2.0 s clip is reusable after
                     // 2.1 s.
-                    StartCoroutine(enabledSource(item, backAudio.length + 0.1f));
+                    StartCoroutine(DisableSource(item, clip.length + 0.1f));
                 }
             }
         }
     }
     
-    private IEnumerator enabledSource(AudioSource ad, float time)
+    private IEnumerator DisableSource(AudioSource source, float time)
     {
         yield return new WaitForSeconds(time);
-        ad.enabled = false;
+        source.enabled = false;
     }
 
     /// <summary>
@@ -308,7 +308,7 @@ public class SoundHelper : MonoBehaviour
     {
         for (int i = 0; i < otherAudio.Count; i++)
         {
-            // Pausing keeps the sources enabled until their enabledSource timers run out.
+            // Pausing keeps the sources enabled until their DisableSource timers run out.
             otherAudio[i].Pause();
         }
     }
