@@ -195,20 +195,20 @@ public class ConfigManager
                 ResConfigIndex = 5;
             }
         }
-        MainExcTextList mg = new MainExcTextList();
+        MainExcTextList bank = new MainExcTextList();
         // The resource name is built from the clamped bank number, so only mapres1 through mapres5
         // are ever requested.
-        mg.Unserialized(BaseManage<ToolManager>.Self.GetResourcesText("MapConfig/mapres" + ResConfigIndex));
+        bank.Unserialized(BaseManage<ToolManager>.Self.GetResourcesText("MapConfig/mapres" + ResConfigIndex));
         ClientMainMapConfig = new Dictionary<int, MapItemConfig>();
-        for (int i = 0; i < mg.list.Count; i++)
+        for (int i = 0; i < bank.list.Count; i++)
         {
             MapItemConfig it = new MapItemConfig();
             // Each entry carries its own layout as a nested JSON string in mapstr. Here index and
             // bgtype come from the outer entry, and these assignments overwrite any values parsed
             // from the inner string.
-            it.Unserialized(mg.list[i].mapstr);
-            it.index = mg.list[i].id;
-            it.bgtype = mg.list[i].bgtype;
+            it.Unserialized(bank.list[i].mapstr);
+            it.index = bank.list[i].id;
+            it.bgtype = bank.list[i].bgtype;
             // Add throws on a repeated id. The dictionary was already replaced, so a failure here
             // leaves a partly filled table while ResConfigIndex already points at the new bank.
             ClientMainMapConfig.Add(it.index,it);

@@ -193,17 +193,17 @@ public class GameManager : MonoBehaviour
 
     public void RotateCar(bool isright)
     {
-        int bg = 5;
+        int step = 5;
         if (isright)
         {
-            bg = 1;
+            step = 1;
         }
         else
         {
-            bg = -1;
+            step = -1;
         }
         // Turns by one degree per call. The y value read back is normalized to 0 to 360.
-        CurCar.transform.eulerAngles = new Vector3(0, CurCar.transform.eulerAngles.y + bg, 0);
+        CurCar.transform.eulerAngles = new Vector3(0, CurCar.transform.eulerAngles.y + step, 0);
 
     }
 
@@ -235,10 +235,10 @@ public class GameManager : MonoBehaviour
     {
         SavePlayerConfig();
     }
-    public void OnApplicationPause(bool focus)
+    public void OnApplicationPause(bool paused)
     {
         // Unity passes true when the app is being paused.
-        if (focus)
+        if (paused)
         {
             SavePlayerConfig();
         }
