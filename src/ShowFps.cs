@@ -10,7 +10,7 @@ public class ShowFps : MonoBehaviour
     // 字体大小
     public int guiFontSize = 50;
 
-    private float count;
+    private float fps;
 
     private string label = string.Empty;
 
@@ -23,9 +23,9 @@ public class ShowFps : MonoBehaviour
         while (true)
         {
             // 将现在的帧率计算后得到结果
-            count = 1.0f / Time.deltaTime;
-            // "0:N2"作用是显示count的两位小数点
-            label = string.Format("{0:N2}", count);
+            fps = 1.0f / Time.deltaTime;
+            // "0:N2"作用是显示fps的两位小数点
+            label = string.Format("{0:N2}", fps);
             // Each reading is 1 / deltaTime of a single frame with no averaging, refreshed every
             // 0.2 s; a 1/60 s frame shows 60.00.
             yield return new WaitForSeconds(0.2f);

@@ -13,19 +13,19 @@ public class ToolManager : BaseManage<ToolManager>
     /// <returns></returns>
     public GameObject LoadObj(string Path, Transform parent)
     {
-        GameObject ie = GameObject.Instantiate(Resources.Load(Path) as GameObject);
-        if (ie.GetComponent<RectTransform>() == null)
+        GameObject obj = GameObject.Instantiate(Resources.Load(Path) as GameObject);
+        if (obj.GetComponent<RectTransform>() == null)
         {
-            ie.transform.parent = parent;
+            obj.transform.parent = parent;
         }
         else
         {
-            ie.transform.SetParent(parent);
-            ie.transform.position = Vector3.zero;
+            obj.transform.SetParent(parent);
+            obj.transform.position = Vector3.zero;
         }
-        ie.transform.localScale = Vector3.one;
-        ie.transform.localPosition = Vector3.zero;
-        return ie;
+        obj.transform.localScale = Vector3.one;
+        obj.transform.localPosition = Vector3.zero;
+        return obj;
     }
 
     /// <summary>

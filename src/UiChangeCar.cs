@@ -50,17 +50,17 @@ public class UiChangeCar : ItemBase
         {
             if (i == 0)
             {
-                CarItem si = new CarItem(CloneObj.transform);
-                si.SetShow(item.Value);
-                CarList.Add(si);
+                CarItem carItem = new CarItem(CloneObj.transform);
+                carItem.SetShow(item.Value);
+                CarList.Add(carItem);
             }
             else
             {
-                GameObject cs = GameObject.Instantiate(CloneObj);
-                cs.transform.SetParent(CloneObj.transform.parent);
-                CarItem si = new CarItem(cs.transform);
-                si.SetShow(item.Value);
-                CarList.Add(si);
+                GameObject clone = GameObject.Instantiate(CloneObj);
+                clone.transform.SetParent(CloneObj.transform.parent);
+                CarItem carItem = new CarItem(clone.transform);
+                carItem.SetShow(item.Value);
+                CarList.Add(carItem);
             }
             CarList[i].Father.name = i.ToString();
             i++;
@@ -77,8 +77,8 @@ public class UiChangeCar : ItemBase
         {
             if (self == null)
             {
-                GameObject ie = BaseManage<ToolManager>.Self.LoadObj(UiName, GameManager.Self.UiRoot);
-                self = new UiChangeCar(ie.transform);
+                GameObject root = BaseManage<ToolManager>.Self.LoadObj(UiName, GameManager.Self.UiRoot);
+                self = new UiChangeCar(root.transform);
             }
             return self;
         }
@@ -153,7 +153,7 @@ public class UiChangeCar : ItemBase
     public void SetIndexCarId(int index)
     {
         CenterIndex = index;
-        int id = CarList[index].CurIndex.id;
+        int id = CarList[index].Config.id;
         if (ConfigManager.CurPlayerConfig.CarIndex == id)
         {
             Bt_HaveZhuangbei.gameObject.SetActive(true);
@@ -188,7 +188,7 @@ public class UiChangeCar : ItemBase
 
     public class CarItem : ItemBase
     {
-        public CarItemConfig CurIndex;
+        public CarItemConfig Config;
         Image Image;
         public CarItem(Transform ts)
         {
@@ -201,7 +201,7 @@ public class UiChangeCar : ItemBase
         /// </summary>
         public void Refush()
         {
-            if (ConfigManager.CurPlayerConfig.MaxCarIndex > CurIndex.id)
+            if (ConfigManager.CurPlayerConfig.MaxCarIndex > Config.id)
             {
                 Image.color = new Color(1, 1, 1);
             }
@@ -211,12 +211,12 @@ public class UiChangeCar : ItemBase
                 Image.color = new Color(0.337f, 0.337f, 0.337f);
             }
         }
-        public void SetShow(CarItemConfig CarIndex)
+        public void SetShow(CarItemConfig config)
         {
-            CurIndex = CarIndex;
-            Image.sprite = Resources.Load<Sprite>("Car2dTex/" + CarIndex.pic);
+            Config = config;
+            Image.sprite = Resources.Load<Sprite>("Car2dTex/" + config.pic);
             Show();
-            if (ConfigManager.CurPlayerConfig.MaxCarIndex > CurIndex.id)
+            if (ConfigManager.CurPlayerConfig.MaxCarIndex > Config.id)
             {
                 Image.color = new Color(1, 1, 1);
             }

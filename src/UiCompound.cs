@@ -20,14 +20,14 @@ public class UiCompound : ItemBase
     {
         public Image BodyImg;
         public GameObject GetBg;
-        public GameObject[] UnlockRoot = new GameObject[2];
+        public GameObject[] LockRoot = new GameObject[2];
         public Text Lb_Nub;
 
         public BodyItem (Transform ts)
         {
             InitTrans(ts);
-            UnlockRoot[0] = ts.Find("NotBg").gameObject;
-            UnlockRoot[1] = ts.Find("NotGet").gameObject;
+            LockRoot[0] = ts.Find("NotBg").gameObject;
+            LockRoot[1] = ts.Find("NotGet").gameObject;
 
             BodyImg = ts.Find("Image").GetComponent<Image>();
             GetBg = ts.Find("GetBg").gameObject;
@@ -38,11 +38,11 @@ public class UiCompound : ItemBase
         {
             if (havenub >= neednub)
             {
-                UnlockRoot[0].SetActive(false);
-                UnlockRoot[1].SetActive(false);
+                LockRoot[0].SetActive(false);
+                LockRoot[1].SetActive(false);
 
-                int body_type = ConfigManager.ClientCarConfig[curcarindex].carid;
-                BodyImg.sprite = Resources.Load<Sprite>("CarBody/Body" + bodyindex + "Bg_" + body_type);
+                int carid = ConfigManager.ClientCarConfig[curcarindex].carid;
+                BodyImg.sprite = Resources.Load<Sprite>("CarBody/Body" + bodyindex + "Bg_" + carid);
                 BodyImg.gameObject.SetActive(true);
                 GetBg.gameObject.SetActive(true);
 
@@ -53,8 +53,8 @@ public class UiCompound : ItemBase
             }
             else
             {
-                UnlockRoot[0].SetActive(true);
-                UnlockRoot[1].SetActive(true);
+                LockRoot[0].SetActive(true);
+                LockRoot[1].SetActive(true);
                 BodyImg.gameObject.SetActive(false);
                 GetBg.gameObject.SetActive(false);
                 // Red count marks a slot still short of parts.
@@ -144,30 +144,30 @@ public class UiCompound : ItemBase
     {
         int curtime = ConfigManager.CurPlayerConfig.addcartime;
         string tstr = string.Empty;
-        int tint = curtime / 3600;
-        if (tint > 0)
+        int part = curtime / 3600;
+        if (part > 0)
         {
-            tstr += tint + ":";
+            tstr += part + ":";
         }
-        tint = (curtime % 3600) / 60;
-        if (tint > 0)
+        part = (curtime % 3600) / 60;
+        if (part > 0)
         {
-            if (tint.ToString().Length < 2)
+            if (part.ToString().Length < 2)
             {
                 tstr += "0";
             }
-            tstr += tint + ":";
+            tstr += part + ":";
         }
         else
         {
             tstr += "00:";
         }
-        tint = curtime % 60;
-        if (tint.ToString().Length < 2)
+        part = curtime % 60;
+        if (part.ToString().Length < 2)
         {
             tstr += "0";
         }
-        tstr += tint + string.Empty;
+        tstr += part + string.Empty;
         Lb_Time.text = tstr;
         // With addcartime at 0 this grants a car and advances MaxCarIndex on every call, so the
         // grant depends on how often UpdateComdCarTime is raised at zero.

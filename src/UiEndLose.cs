@@ -11,7 +11,7 @@ public class UiEndLose : ItemBase
     private Text LbCoin;
     private Button Bt_Get;
     private Button Bt_Double;
-    private int GetBigInt;
+    private int RewardCoin;
     private Transform AniRoot;
     // Set by the first claim; the panel stays active through the 0.5 s shrink.
     private bool isclaimed;
@@ -55,8 +55,8 @@ public class UiEndLose : ItemBase
         UiGame.Self.Hide();
         GameManager.Self.SetNext(false);
         // The animation starts from the Get button's position for both buttons.
-        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position,UiGameBegin.Self.coinroot.position,GetBigInt);
-        ConfigManager.UpdateCoin(GetBigInt, true);
+        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position,UiGameBegin.Self.coinroot.position,RewardCoin);
+        ConfigManager.UpdateCoin(RewardCoin, true);
         Hide();
     }
 
@@ -70,8 +70,8 @@ public class UiEndLose : ItemBase
         UiGameBegin.Self.SetShow();
         UiGame.Self.Hide();
         GameManager.Self.SetNext(false);
-        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, GetBigInt);
-        ConfigManager.UpdateCoin(GetBigInt, true);
+        UiCoinAni.Self.ShowCoinAni(Bt_Get.transform.position, UiGameBegin.Self.coinroot.position, RewardCoin);
+        ConfigManager.UpdateCoin(RewardCoin, true);
         Hide();
     }
 
@@ -88,8 +88,8 @@ public class UiEndLose : ItemBase
             return;
         }
         // E.g. 15 coins collected at CaseIndex 3 give 45.
-        GetBigInt = PeopleController.Self.CoinNub * ConfigManager.CurPlayerConfig.CaseIndex;
-        LbCoin.text = GetBigInt.ToString();
+        RewardCoin = PeopleController.Self.CoinNub * ConfigManager.CurPlayerConfig.CaseIndex;
+        LbCoin.text = RewardCoin.ToString();
         isclaimed = false;
         AiManager.Self.StopAiRun();
         PeopleController.Self.StopGame();

@@ -93,10 +93,10 @@ public class UiEnding : ItemBase
         for (int i = 0; i < 2; i++)
         {
             Debug.Log("maxprop=" + maxprop);
-            // Random.Range with int bounds excludes the upper bound, so curprop falls in
+            // Random.Range with int bounds excludes the upper bound, so roll falls in
             // 0..maxprop-1, and each bucket is [left, right).
-            var curprop = UnityEngine.Random.Range(0, maxprop);
-            Debug.Log("curprop=" + curprop);
+            var roll = UnityEngine.Random.Range(0, maxprop);
+            Debug.Log("roll=" + roll);
             var leftnub = 0;
             var rightnub = 0;
             // Cumulative ranges: with weights 20 and 30, index 0 covers 0..19 and index 1 covers
@@ -106,7 +106,7 @@ public class UiEnding : ItemBase
                 leftnub = rightnub;
                 rightnub += ItemList[j].curprop;
                 Debug.Log(leftnub + "   " + rightnub);
-                if (curprop >= leftnub && curprop < rightnub)
+                if (roll >= leftnub && roll < rightnub)
                 {
                     list.Add(ItemList[j].index);
                     maxprop -= ItemList[j].curprop;
@@ -169,8 +169,8 @@ public class UiEnding : ItemBase
         }
         isclaimed = true;
         // Range(0, 8) excludes 8, so the interstitial plays on 7 of 8 claims.
-        var rad = UnityEngine.Random.Range(0, 8);
-        if (rad != 2)
+        var roll = UnityEngine.Random.Range(0, 8);
+        if (roll != 2)
         {
             SdkManager.Self.DotCallAndroid(4, 1, 1, 10);
             SdkManager.Self.PlayInteractionAd();
@@ -255,8 +255,8 @@ public class UiEnding : ItemBase
         {
             // Roll is 0..99 and compared with <=, so box1prob of 30 gives box 1 on 31 of 100
             // rolls.
-            var tem99 = UnityEngine.Random.Range(0, 100);
-            if (tem99 <= ConfigManager.CaseBoxProbConfig[ConfigManager.CurPlayerConfig.CaseIndex].box1prob)
+            var roll = UnityEngine.Random.Range(0, 100);
+            if (roll <= ConfigManager.CaseBoxProbConfig[ConfigManager.CurPlayerConfig.CaseIndex].box1prob)
             {
                 boxindex = 1;
             }
@@ -330,7 +330,7 @@ public class UiEnding : ItemBase
             Bg_Own = ts.Find("Bg_Own").gameObject;
         }
 
-        public void SetShow(PeoItem peoItem, int nub)
+        public void SetShow(PeoItem peoItem, int place)
         {
             // A racer whose progress is below the map length did not finish and gets the "no"
             // marker.
@@ -348,15 +348,15 @@ public class UiEnding : ItemBase
             // the rest x1. On level 4, 1st gets 200 and 4th gets 40.
             var tcoin = ConfigManager.CurPlayerConfig.CaseIndex * 10;
 
-            if (nub == 1)
+            if (place == 1)
             {
                 tcoin *= 5;
             }
-            else if (nub == 2)
+            else if (place == 2)
             {
                 tcoin *= 3;
             }
-            else if (nub == 3)
+            else if (place == 3)
             {
                 tcoin *= 2;
             }

@@ -106,7 +106,7 @@ public class UiGameBegin:ItemBase
         // These are subscribed once in the constructor and never removed, so the screen keeps
         // refreshing coins, fly box and box counts even while it is hidden.
         GameManager.Self.UpdateGlod += UpdateCoin;
-        GameManager.Self.UpdateFlyCarTime += FlyCoxAni;  
+        GameManager.Self.UpdateFlyCarTime += FlyBoxAni;  
         GameManager.Self.UpdateBoxNub += UpdateBoxNub;
         Sequence s= DOTween.Sequence();     //闪电箱子的动画显示
         // The fly box starts at the left edge. It moves in 2 s to the centre, then in 2 s to the
@@ -149,7 +149,7 @@ public class UiGameBegin:ItemBase
     /// Hides the fly box when the SDK says no video can be played. Otherwise it is shown only past
     /// level 3 and while the cooldown FlyBoxTime is exactly 0.
     /// </summary>
-    void FlyCoxAni()
+    void FlyBoxAni()
     {
         if (!SdkManager.Self.isneedplaymv)
         {
@@ -318,7 +318,7 @@ public class UiGameBegin:ItemBase
         }
        
         // A non-zero cooldown hides the fly box outright. A zero cooldown still goes through the
-        // SDK and level checks in FlyCoxAni.
+        // SDK and level checks in FlyBoxAni.
         if (ConfigManager.CurPlayerConfig.FlyBoxTime != 0)
         {       
             Bt_FlyBox.gameObject.SetActive(false);
@@ -326,7 +326,7 @@ public class UiGameBegin:ItemBase
         else
         {
           
-            FlyCoxAni();
+            FlyBoxAni();
         }
         Lb_Coin.text =  ConfigManager.CurPlayerConfig.Coin.ToString();
         Lb_Case.text = "当前关卡:" + ConfigManager.CurPlayerConfig.CaseIndex;
@@ -354,9 +354,9 @@ public class UiGameBegin:ItemBase
             int CurMod_nub = ConfigManager.CurPlayerConfig.CurBody0;
             int curEnj_nub = ConfigManager.CurPlayerConfig.CurBody1;
             int curTire_nub = ConfigManager.CurPlayerConfig.CurBody2;
-            int cupPai_nub = ConfigManager.CurPlayerConfig.CurBody3;      
+            int curPai_nub = ConfigManager.CurPlayerConfig.CurBody3;      
             //合成
-            if (CurMod_nub >= mod_nub && curEnj_nub >= enj_nub && curTire_nub >= tire_nub && cupPai_nub >= pai_nub)
+            if (CurMod_nub >= mod_nub && curEnj_nub >= enj_nub && curTire_nub >= tire_nub && curPai_nub >= pai_nub)
             {
                 ComdTip.SetActive(true);
             }

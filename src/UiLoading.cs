@@ -10,7 +10,7 @@ public class UiLoading : ItemBase
 {
     static UiLoading self;
     public static string UiName = "UI/UiLoading";
-    System.Action A;
+    System.Action onHide;
     Image AniImg;
     Sprite[] img =new Sprite[4];
     public static UiLoading Self
@@ -40,8 +40,8 @@ public class UiLoading : ItemBase
     {
         Show();
         // Any earlier callback is dropped without running. Only the latest one fires on Hide.
-        A = null;
-        A = action;
+        onHide = null;
+        onHide = action;
         GameManager.Self.StartCoroutine(Ani());
     }
     IEnumerator  Ani()
@@ -72,9 +72,9 @@ public class UiLoading : ItemBase
     {
       // The callback runs before deactivation and is cleared, so it fires at most once per
       // SetShow.
-      if(A!=null)
-         A();
-        A = null;
+      if(onHide!=null)
+         onHide();
+        onHide = null;
         base.Hide();
     }
 }

@@ -20,7 +20,7 @@ public class UiTurnTable : ItemBase
     private bool isplaying;
     private int[] nubpar = new int[8];
     private Text[] textlist = new Text[8];
-    private Action ac;
+    private Action onHide;
     /// <summary>
     /// Builds the wheel panel from the loaded prefab; the eight Item0..Item7 texts must exist under
     /// TableRoot or Find returns null here.
@@ -55,8 +55,8 @@ public class UiTurnTable : ItemBase
             // Instantiated lazily on first access, then reused for every later showing.
             if (self == null)
             {
-                GameObject pl = ToolManager.Self.LoadObj(UiName, GameManager.Self.UiRoot);
-                self = new UiTurnTable(pl.transform);
+                GameObject root = ToolManager.Self.LoadObj(UiName, GameManager.Self.UiRoot);
+                self = new UiTurnTable(root.transform);
 
             }
             return self;
@@ -65,7 +65,7 @@ public class UiTurnTable : ItemBase
     public void SetShow(Action action = null)
     {
         // The callback is run once by Hide and then dropped.
-        ac = action;
+        onHide = action;
         isplaying = false;
         Show();
        
@@ -144,19 +144,19 @@ public class UiTurnTable : ItemBase
             par.Add(7);
             par.Add(7);
         }
-        int curkey = par[UnityEngine.Random.Range(0,par.Count)];
+        int endindex = par[UnityEngine.Random.Range(0,par.Count)];
         // The first spin is free because "PlayCount" is only written after a spin; every later
         // spin needs a video ad to succeed.
         if (!PlayerPrefs.HasKey("PlayCount"))
         {
-            ToolManager.Self.StartCoroutine(PlayTurnTable(curkey));
+            ToolManager.Self.StartCoroutine(PlayTurnTable(endindex));
         }
         else
         {
             SdkManager.Self.PlayVideoAd((bool state) =>
             {
                 if (state) {
-                    ToolManager.Self.StartCoroutine(PlayTurnTable(curkey));
+                    ToolManager.Self.StartCoroutine(PlayTurnTable(endindex));
                 }
                 else
                 {
@@ -237,9 +237,9 @@ public class UiTurnTable : ItemBase
     public override void Hide()
     {
         SdkManager.Self.RemoveBannerAd();
-        if (ac!=null) {
-            ac();
-            ac = null;
+        if (onHide!=null) {
+            onHide();
+            onHide = null;
         }
         // base.Hide waits until the shrink finishes so the panel stays visible while it animates.
         AniRoot.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InCubic).OnComplete(() =>

@@ -26,8 +26,8 @@ public class UiBoxAni : ItemBase
             {
                 // On first use the prefab is loaded under GameManager.Self.UiRoot; later calls
                 // reuse the same wrapper.
-                GameObject ie = BaseManage<ToolManager>.Self.LoadObj(UiName, GameManager.Self.UiRoot);
-                self = new UiBoxAni(ie.transform);
+                GameObject root = BaseManage<ToolManager>.Self.LoadObj(UiName, GameManager.Self.UiRoot);
+                self = new UiBoxAni(root.transform);
             }
             return self;
         }
