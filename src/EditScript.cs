@@ -285,51 +285,51 @@ public class EditScript : MonoBehaviour
     public void ClickAbs1()
     {
         Object prefabs = Resources.Load(absNameList[0]);
-        GameObject abs1 = GameObject.Instantiate(prefabs as GameObject);
-        abs1.transform.SetParent(MapRoot);
-        abs1.transform.localScale = Vector3.one;
-        AbsList.Add(abs1.transform);
+        GameObject abs = GameObject.Instantiate(prefabs as GameObject);
+        abs.transform.SetParent(MapRoot);
+        abs.transform.localScale = Vector3.one;
+        AbsList.Add(abs.transform);
         // SaveClick strips the first 3 characters of this name and parses the digit, giving 1 to
         // 5. ReadClick subtracts 1 to index absNameList, so the name must stay "abs" followed by a
         // single digit.
-        abs1.name = "abs1";
+        abs.name = "abs1";
     }
 
     public void ClickAbs2()
     {
         Object prefabs = Resources.Load(absNameList[1]);
-        GameObject abs1 = GameObject.Instantiate(prefabs as GameObject);
-        abs1.transform.SetParent(MapRoot);
-        abs1.transform.localScale = Vector3.one;
-        AbsList.Add(abs1.transform);
-        abs1.name = "abs2";
+        GameObject abs = GameObject.Instantiate(prefabs as GameObject);
+        abs.transform.SetParent(MapRoot);
+        abs.transform.localScale = Vector3.one;
+        AbsList.Add(abs.transform);
+        abs.name = "abs2";
     }
     public void ClickAbs3()
     {
         Object prefabs = Resources.Load(absNameList[2]);
-        GameObject abs1 = GameObject.Instantiate(prefabs as GameObject);
-        abs1.transform.SetParent(MapRoot);
-        abs1.transform.localScale = Vector3.one;
-        AbsList.Add(abs1.transform);
-        abs1.name = "abs3";
+        GameObject abs = GameObject.Instantiate(prefabs as GameObject);
+        abs.transform.SetParent(MapRoot);
+        abs.transform.localScale = Vector3.one;
+        AbsList.Add(abs.transform);
+        abs.name = "abs3";
     }
     public void ClickAbs4()
     {
         Object prefabs = Resources.Load(absNameList[3]);
-        GameObject abs1 = GameObject.Instantiate(prefabs as GameObject);
-        abs1.transform.SetParent(MapRoot);
-        abs1.transform.localScale = Vector3.one;
-        AbsList.Add(abs1.transform);
-        abs1.name = "abs4";
+        GameObject abs = GameObject.Instantiate(prefabs as GameObject);
+        abs.transform.SetParent(MapRoot);
+        abs.transform.localScale = Vector3.one;
+        AbsList.Add(abs.transform);
+        abs.name = "abs4";
     }
     public void ClickAbs5()
     {
         Object prefabs = Resources.Load(absNameList[4]);
-        GameObject abs1 = GameObject.Instantiate(prefabs as GameObject);
-        abs1.transform.SetParent(MapRoot);
-        abs1.transform.localScale = Vector3.one;
-        AbsList.Add(abs1.transform);
-        abs1.name = "abs5";
+        GameObject abs = GameObject.Instantiate(prefabs as GameObject);
+        abs.transform.SetParent(MapRoot);
+        abs.transform.localScale = Vector3.one;
+        AbsList.Add(abs.transform);
+        abs.name = "abs5";
     }
     //撤销上次
     public void RestLastClick()
@@ -408,13 +408,13 @@ public class EditScript : MonoBehaviour
         // File.Create overwrites any existing file, so each save replaces the previous layout.
         string path = Application.streamingAssetsPath + "/mapres.txt";
         //UTF8编码
-        byte[] context = System.Text.Encoding.UTF8.GetBytes(config.Serialized().ToString());
+        byte[] content = System.Text.Encoding.UTF8.GetBytes(config.Serialized().ToString());
         if (!Directory.Exists(Application.streamingAssetsPath))
         {
             Directory.CreateDirectory(Application.streamingAssetsPath);
         }
         FileStream file = File.Create(path);
-        file.Write(context, 0, context.Length);
+        file.Write(content, 0, content.Length);
         file.Close();
     }
 

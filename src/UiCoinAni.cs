@@ -28,8 +28,7 @@ public class UiCoinAni : ItemBase
         //载入资源
         for (int i = 0; i < 8; i++)
         {
-            // Frames jb0..jb7 are loaded once; CoinAutoAni indexes them 0..7, so the frame count
-            // here and there must match.
+            // Frames jb0..jb7 are loaded once; CoinAutoAni cycles through them.
             TexList.Add(Resources.Load<Sprite>("CoinAni/jb" + i));
         }
 
@@ -88,7 +87,7 @@ public class UiCoinAni : ItemBase
         // alive starts another loop swapping the same sprites.
         while (Father.activeSelf)
         {
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < TexList.Count; i++)
             {
                 for (int j = 0; j < CoinSpList.Count; j++)
                 {

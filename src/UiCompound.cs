@@ -283,7 +283,7 @@ public class UiCompound : ItemBase
             Bt_Comd.gameObject.SetActive(false);
             Bt_Time.gameObject.SetActive(true);
         }
-        else if (allmaxnub >= 4)
+        else if (allmaxnub >= BodyList.Length)
         {
             Root[0].gameObject.SetActive(false);
             Root[1].gameObject.SetActive(true);
