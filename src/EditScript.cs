@@ -119,12 +119,12 @@ public class EditScript : MonoBehaviour
             // The placed object's name is set to its index below. SaveClick parses that name back
             // with int.Parse, so the name must stay a bare number.
             Object prefabs = Resources.Load("DecorateRes/Body" + DecorateIndex);
-            GameObject end = GameObject.Instantiate(prefabs as GameObject);
-            end.transform.SetParent(Self.MapRoot);
-            end.transform.localScale = Vector3.one;
-            Self.DecorateList.Add(end.transform);
+            GameObject decoration = GameObject.Instantiate(prefabs as GameObject);
+            decoration.transform.SetParent(Self.MapRoot);
+            decoration.transform.localScale = Vector3.one;
+            Self.DecorateList.Add(decoration.transform);
             Debug.Log(Self.DecorateList.Count);
-            end.name = DecorateIndex.ToString();
+            decoration.name = DecorateIndex.ToString();
         }
     }
 
@@ -463,15 +463,15 @@ public class EditScript : MonoBehaviour
                 // Saved obstacle ResIndex is 1-based, taken from the "absN" name, while
                 // absNameList is 0-based.
                 Object prefabs = Resources.Load(absNameList[MainItem.abslist[i].ResIndex-1]);
-                GameObject end = GameObject.Instantiate(prefabs as GameObject);
-                end.transform.SetParent(MapRoot);
-                end.transform.localScale = Vector3.one;
+                GameObject abs = GameObject.Instantiate(prefabs as GameObject);
+                abs.transform.SetParent(MapRoot);
+                abs.transform.localScale = Vector3.one;
                 // The object is renamed in the same "absN" form that ClickAbsN uses, so a reloaded
                 // level can be saved again.
-                end.name = "abs" + MainItem.abslist[i].ResIndex;
-                AbsList.Add(end.transform);
-                end.transform.position = new Vector3(MainItem.abslist[i].PosX, MainItem.abslist[i].PosY, MainItem.abslist[i].PosZ);
-                end.transform.eulerAngles = new Vector3(MainItem.abslist[i].AngleX, MainItem.abslist[i].AngleY, MainItem.abslist[i].AngleZ);
+                abs.name = "abs" + MainItem.abslist[i].ResIndex;
+                AbsList.Add(abs.transform);
+                abs.transform.position = new Vector3(MainItem.abslist[i].PosX, MainItem.abslist[i].PosY, MainItem.abslist[i].PosZ);
+                abs.transform.eulerAngles = new Vector3(MainItem.abslist[i].AngleX, MainItem.abslist[i].AngleY, MainItem.abslist[i].AngleZ);
             }
         }
 
@@ -480,10 +480,10 @@ public class EditScript : MonoBehaviour
             for (int i = 0; i < MainItem.list.Count; i++)
             {
                 Object prefabs = Resources.Load(ResNameList[MainItem.list[i].ResIndex]);
-                GameObject end = GameObject.Instantiate(prefabs as GameObject);
-                end.transform.SetParent(MapRoot);
-                end.transform.localScale = Vector3.one;
-                BuildItem buildtemp = new BuildItem(end.transform, MainItem.list[i].ResIndex, true, MainItem.list[i]);
+                GameObject piece = GameObject.Instantiate(prefabs as GameObject);
+                piece.transform.SetParent(MapRoot);
+                piece.transform.localScale = Vector3.one;
+                BuildItem buildtemp = new BuildItem(piece.transform, MainItem.list[i].ResIndex, true, MainItem.list[i]);
                 CurBuildList.Add(buildtemp);
                 //最后一个，是读取的数据的时候需要用的最后一个
                 if (i == MainItem.list.Count - 1)
@@ -500,13 +500,13 @@ public class EditScript : MonoBehaviour
             for (int i = 0; i < MainItem.decoratelist.Count; i++)
             {
                 Object prefabs = Resources.Load("DecorateRes/Body" + MainItem.decoratelist[i].ResIndex);
-                GameObject end = GameObject.Instantiate(prefabs as GameObject);
-                DecorateList.Add(end.transform);
-                end.transform.SetParent(MapRoot);
-                end.transform.localScale = Vector3.one;
-                end.name = MainItem.decoratelist[i].ResIndex.ToString();
-                end.transform.position = new Vector3(MainItem.decoratelist[i].PosX, MainItem.decoratelist[i].PosY, MainItem.decoratelist[i].PosZ);
-                end.transform.eulerAngles = new Vector3(MainItem.decoratelist[i].AngleX, MainItem.decoratelist[i].AngleY, MainItem.decoratelist[i].AngleZ);
+                GameObject decoration = GameObject.Instantiate(prefabs as GameObject);
+                DecorateList.Add(decoration.transform);
+                decoration.transform.SetParent(MapRoot);
+                decoration.transform.localScale = Vector3.one;
+                decoration.name = MainItem.decoratelist[i].ResIndex.ToString();
+                decoration.transform.position = new Vector3(MainItem.decoratelist[i].PosX, MainItem.decoratelist[i].PosY, MainItem.decoratelist[i].PosZ);
+                decoration.transform.eulerAngles = new Vector3(MainItem.decoratelist[i].AngleX, MainItem.decoratelist[i].AngleY, MainItem.decoratelist[i].AngleZ);
             }
         }
 
@@ -539,12 +539,12 @@ public class EditScript : MonoBehaviour
     {
         Debug.Log(ResIndex);
         Object prefabs = Resources.Load(ResNameList[ResIndex]);
-        GameObject end = GameObject.Instantiate(prefabs as GameObject);
-        end.transform.SetParent(MapRoot);
-        end.transform.localScale = Vector3.one;
+        GameObject piece = GameObject.Instantiate(prefabs as GameObject);
+        piece.transform.SetParent(MapRoot);
+        piece.transform.localScale = Vector3.one;
         // Passing false makes the constructor snap the piece to the previous tail and then record
         // it as the new tail.
-        BuildItem build = new BuildItem(end.transform, ResIndex,false);
+        BuildItem build = new BuildItem(piece.transform, ResIndex,false);
         CurBuildList.Add(build);
     }
 }
