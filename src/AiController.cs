@@ -309,11 +309,11 @@ public class AiController : MonoBehaviour
             UiEnding.Self.CurName.Add(this.AiName);
            
           
-            // parswtich makes the finish particles spawn only for the first car to arrive, whether
+            // parswitch makes the finish particles spawn only for the first car to arrive, whether
             // AI or player.
-            if(!PeopleController.Self.parswtich)
+            if(!PeopleController.Self.parswitch)
             {
-                PeopleController.Self.parswtich = true;
+                PeopleController.Self.parswitch = true;
                 ParticleSystem line = GameObject.Instantiate((GameObject)Resources.Load("Particle/Prefabs/StarParticle")).GetComponent<ParticleSystem>();
                 line.transform.parent = collider.transform;
                 line.transform.localPosition = Vector3.zero;
@@ -682,7 +682,7 @@ public class AiController : MonoBehaviour
                     {
                     resttween2 =    transform.DORotate(new Vector3(0, CurTrueOrientation, 0), 0.15f, RotateMode.Fast).OnComplete(delegate
                         {
-                            StartCoroutine(RestSwtich());
+                            StartCoroutine(RestSwitch());
                             BeginAround = false;
                         });
                     });
@@ -780,7 +780,7 @@ public class AiController : MonoBehaviour
         }
     }
 
-    IEnumerator RestSwtich()
+    IEnumerator RestSwitch()
     {
         yield return new WaitForSeconds(0.1f);
         RestIng = false;

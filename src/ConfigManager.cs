@@ -32,12 +32,12 @@ public class ConfigManager
     /// <summary>
     /// 文字配置
     /// </summary>
-    public static Dictionary<int, LanguageItem> ClinetLanguageConfig;
+    public static Dictionary<int, LanguageItem> ClientLanguageConfig;
 
     /// <summary>
     /// 敏感词
     /// </summary>
-    public static Dictionary<string, MinganItem> ClinetMinganConfig;
+    public static Dictionary<string, MinganItem> ClientMinganConfig;
     public static int ResConfigIndex = -1;
 
     /// <summary>
@@ -58,7 +58,7 @@ public class ConfigManager
         InitLanguageConfig();
         InitCarConfig();
         InitCurAiConfig();
-        InitBoxPorbconfig();
+        InitBoxProbconfig();
         InitCaseBoxProbconfig();
     }
 
@@ -80,11 +80,11 @@ public class ConfigManager
 
         // The display refresh runs on both the add and subtract paths, and only after the value
         // has changed.
-        GameManager.Self.UpdateGlod();
+        GameManager.Self.UpdateGold();
     }
 
     //宝箱开出道具概率
-    public static void InitBoxPorbconfig() {
+    public static void InitBoxProbconfig() {
         boxprobconfig jl = new boxprobconfig();
         jl.Unserialized(BaseManage<ToolManager>.Self.GetResourcesText("MapConfig/boxbody"));
         BoxProbConfig = new Dictionary<int, boxprobitem>();
@@ -142,14 +142,14 @@ public class ConfigManager
     /// </summary>
     public static void InitLanguageConfig()
     {
-        ClinetLanguageConfig = new Dictionary<int, LanguageItem>();
+        ClientLanguageConfig = new Dictionary<int, LanguageItem>();
         LanguageConfig ls = new LanguageConfig();
         ls.Unserialized(BaseManage<ToolManager>.Self.GetResourcesText("MapConfig/languageconfig"));
         for (int i = 0; i < ls.list.Count; i++)
         {
             // A duplicate id throws and stops the load partway, leaving the dictionary partly
             // filled.
-            ClinetLanguageConfig.Add(ls.list[i].id, ls.list[i]);
+            ClientLanguageConfig.Add(ls.list[i].id, ls.list[i]);
         }
     }
 
@@ -159,16 +159,16 @@ public class ConfigManager
     /// </summary>
     public static void InitMinganConfig()
     {
-        ClinetMinganConfig = new Dictionary<string, MinganItem>();
+        ClientMinganConfig = new Dictionary<string, MinganItem>();
         MinganConfig mg = new MinganConfig();
         mg.Unserialized(BaseManage<ToolManager>.Self.GetResourcesText("MapConfig/configmingan"));
         for (int i = 0; i < mg.list.Count; i++)
         {
             // This is the only table that tolerates duplicates. The first entry for a word is kept
             // and later repeats are skipped.
-            if (!ClinetMinganConfig.ContainsKey(mg.list[i].str))
+            if (!ClientMinganConfig.ContainsKey(mg.list[i].str))
             {
-                ClinetMinganConfig.Add(mg.list[i].str,mg.list[i]);
+                ClientMinganConfig.Add(mg.list[i].str,mg.list[i]);
             }
         }
     }

@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour
 
     public InterUpdateCoin UpdateComdCarTime;
     public InterUpdateCoin UpdateFlyCarTime;
-    public InterUpdateCoin UpdateGlod;
+    public InterUpdateCoin UpdateGold;
     public InterUpdateCoin UpdateBoxNub;
 
     Vector3 defaultcampos;
@@ -99,7 +99,7 @@ public class GameManager : MonoBehaviour
         }
 
         //签到检查
-        int offeset = (int)ConfigManager.GetTimeStamp() - int.Parse(ConfigManager.CurPlayerConfig.LeaveTime);
+        int offset = (int)ConfigManager.GetTimeStamp() - int.Parse(ConfigManager.CurPlayerConfig.LeaveTime);
         if (!PlayerPrefs.HasKey("SignDay"))
         {
             PlayerPrefs.SetInt("SignDay", 1);//进入第一天
@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour
             {
                 // The day advances only after the current day has been claimed and the gap exceeds
                 // 28800. PlayCount is cleared along with it.
-                if (offeset > 28800)
+                if (offset > 28800)
                 {
                     //次日了
                     if (PlayerPrefs.HasKey("PlayCount"))

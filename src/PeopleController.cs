@@ -26,7 +26,7 @@ public class PeopleController : MonoBehaviour
     public Dictionary<string, int> CollisionListDic = new Dictionary<string, int>();
     public int CurNub;
     public int CoinNub;
-    public bool parswtich;
+    public bool parswitch;
     public bool PlayEnding;
 
     private Rigidbody CurRigBody;
@@ -111,7 +111,7 @@ public class PeopleController : MonoBehaviour
         CoinNub = 0;
         AddLineSpeed = 0;
         PlayEnding = false;
-        parswtich = false;
+        parswitch = false;
         Curve = null;
         LastObj = null;
         CanMove = RoundType.Null;
@@ -218,9 +218,9 @@ public class PeopleController : MonoBehaviour
             CollisionListDic[name] = CollisionListDic[name] - 10;
             UiGame.Self.SetScheduleRanking();
             UiEnding.Self.CurName.Add(Name);
-            if (!parswtich)
+            if (!parswitch)
             {
-                parswtich = true;
+                parswitch = true;
                 foreach (string par in new[] { "Particle/Prefabs/StarParticle", "Particle/Prefabs/Light" })
                 {
                     ParticleSystem line = Instantiate((GameObject)Resources.Load(par)).GetComponent<ParticleSystem>();

@@ -75,7 +75,7 @@ public class SoundHelper : MonoBehaviour
     //背景音量
     private float soundValBack = 1;
     //玩家音量
-    private float soundValPalyer = 1;
+    private float soundValPlayer = 1;
     //其他音量
     private float soundValOther = 1;
     /// <summary>
@@ -107,10 +107,10 @@ public class SoundHelper : MonoBehaviour
     {
         set
         {
-            soundValPalyer = value;
+            soundValPlayer = value;
             foreach (AudioSource item in playerAudio)
             {
-                item.volume = soundValPalyer;
+                item.volume = soundValPlayer;
             }
         }
     }
@@ -244,7 +244,7 @@ public class SoundHelper : MonoBehaviour
         {
             // Type 3 uses the other pool; any other value except 1 uses the player pool.
             List<AudioSource> pool = playerAudio;
-            float soundV = soundValPalyer;
+            float soundV = soundValPlayer;
             if (type == 3)
             {
                 pool = otherAudio;
@@ -350,10 +350,10 @@ public class SoundHelper : MonoBehaviour
         if (Check)
         {
             // Only sources that already exist are changed; new ones take their volume from
-            // soundValPalyer or soundValOther.
+            // soundValPlayer or soundValOther.
             for (int i = 0; i < playerAudio.Count; i++)
             {
-                playerAudio[i].volume = soundValPalyer;
+                playerAudio[i].volume = soundValPlayer;
 
             }
             for (int i = 0; i < otherAudio.Count; i++)

@@ -121,7 +121,7 @@ public class UiChangeCar : ItemBase
         SetIndexCarId(ConfigManager.CurPlayerConfig.CarIndex - 1);
         for (int i = 0; i < CarList.Count; i++)
         {
-            CarList[i].Refush();
+            CarList[i].Refresh();
         }
     }
     public override void Show()
@@ -199,7 +199,7 @@ public class UiChangeCar : ItemBase
         /// <summary>
         /// Runs the same tint rule as SetShow so owned cars update after MaxCarIndex changes.
         /// </summary>
-        public void Refush()
+        public void Refresh()
         {
             if (ConfigManager.CurPlayerConfig.MaxCarIndex > Config.id)
             {

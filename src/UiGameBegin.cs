@@ -59,7 +59,7 @@ public class UiGameBegin:ItemBase
       
         Bt_Begin = ts.Find("Bt_Begin").GetComponent<Button>();
         Bt_ChangeCar = ts.Find("Bt_Change").GetComponent<Button>();
-        Bt_Begin.onClick.AddListener(BeginCick);
+        Bt_Begin.onClick.AddListener(BeginClick);
         Bt_ChangeCar.onClick.AddListener(Bt_ClickChangeCar);
         Bt_OpenSound = transform.Find("Bt_OpenSound").GetComponent<Button>();
         Bt_CloseSound = transform.Find("Bt_CloseSound").GetComponent<Button>();
@@ -105,7 +105,7 @@ public class UiGameBegin:ItemBase
 
         // These are subscribed once in the constructor and never removed, so the screen keeps
         // refreshing coins, fly box and box counts even while it is hidden.
-        GameManager.Self.UpdateGlod += UpdateCoin;
+        GameManager.Self.UpdateGold += UpdateCoin;
         GameManager.Self.UpdateFlyCarTime += FlyBoxAni;  
         GameManager.Self.UpdateBoxNub += UpdateBoxNub;
         Sequence s= DOTween.Sequence();     //闪电箱子的动画显示
@@ -275,7 +275,7 @@ public class UiGameBegin:ItemBase
     {    
         UiChangeCar.Self.SetShow();
     }
-    public void BeginCick()
+    public void BeginClick()
     {
         // Stops the menu's sound coroutines before the level loads. The loading screen then stays
         // up until some other code hides it.
@@ -288,8 +288,8 @@ public class UiGameBegin:ItemBase
     IEnumerator LoadMap()
     {
         SdkManager.Self.DotCallAndroid(1, ConfigManager.CurPlayerConfig.CaseIndex, 1, 1); 
-        // Level loading runs on SoundHelper, so it survives this screen being hidden on the next
-        // line.
+        // Level loading runs on SoundHelper, so it survives this screen being hidden by
+        // BeginClick.
         SoundHelper.Self.StartCoroutine(MapManager.Self.AsyncLoadCase(ConfigManager.CurPlayerConfig.CaseIndex));
         yield return 1;
     }

@@ -100,7 +100,7 @@ public class DataTests : GameTest
         Assert.Equal(new[] { 1, 2 }, ConfigManager.BoxProbConfig.Keys.OrderBy(k => k));
         Assert.All(ConfigManager.BoxProbConfig.Values, box =>
             Assert.Equal(100, box.mod + box.enj + box.pai1 + box.pai2 + box.tire1 + box.tire2 + box.tire3));
-        Assert.Equal("广告播放失败", ConfigManager.ClinetLanguageConfig[3].str);
+        Assert.Equal("广告播放失败", ConfigManager.ClientLanguageConfig[3].str);
         Assert.All(Enumerable.Range(1, 50), level => Assert.True(ConfigManager.CaseBoxProbConfig.ContainsKey(level)));
         Assert.True(ConfigManager.CurAiConfig.list.Count > 5);
     }
@@ -129,7 +129,7 @@ public class DataTests : GameTest
     public void SensitiveWordTableKeepsARepeatedWordOnceWithTheFirstId()
     {
         ConfigManager.InitMinganConfig();
-        Assert.Equal(new[] { "傻瓜", "笨蛋", "混蛋" }, ConfigManager.ClinetMinganConfig.Keys);
-        Assert.Equal(1, ConfigManager.ClinetMinganConfig["傻瓜"].id);
+        Assert.Equal(new[] { "傻瓜", "笨蛋", "混蛋" }, ConfigManager.ClientMinganConfig.Keys);
+        Assert.Equal(1, ConfigManager.ClientMinganConfig["傻瓜"].id);
     }
 }
