@@ -16,7 +16,6 @@ namespace DG.Tweening
     public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360 }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Full3D }
 
     public abstract class Tween
     {
@@ -333,7 +332,7 @@ namespace DG.Tweening
         }
 
         // Runs from the target's position at start through the points, at an even speed.
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, int resolution = 10)
         {
             return Make(target, duration, () =>
             {
